@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Raised when a pointer leaves a button.
+/// </summary>
+public delegate void ButtonHoverExit(GameObject button);

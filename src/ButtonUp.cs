@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Raised on click, after the base button handling.
+/// </summary>
+public delegate void ButtonUp(GameObject button);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Raised when the end screen is touched.
+/// </summary>
+public delegate void EndScreenTouch();

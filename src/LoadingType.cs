@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// What a load replaces: a scene, an interface or a popup.
+/// </summary>
+public enum LoadingType
+{
+    Scene,
+    Interface,
+    Popup
+}
