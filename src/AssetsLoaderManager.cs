@@ -5,17 +5,6 @@ using System.Collections.Generic;
 using PsychoticLab;
 using System;
 
-/// <summary>
-/// Selects the branch of the two-argument-plus-type Load overload; None matches no case, so Load
-/// does nothing for it.
-/// </summary>
-public enum LoadingType
-{
-    None,
-    Scene,
-    Interface
-}
-
 public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
 
     /// <summary>
@@ -213,7 +202,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
      * popupName as String is the prefab name of the popup that will be instantiated
      * parent is the interface that owns the popup
      */
-    public void Load(string popupName, GenericInterfaceController parent)
+    public void Load(string popupName, GenericInterfaceController parent = null)
     {
         // Three cases: a parent given opens a new root popup; an open popup is replaced and
         // history updated; otherwise a popup opens with no parent.

@@ -280,7 +280,7 @@ public class GarageInterface : GenericInterfaceController {
 		// cannot be pressed again.
 		if (button.name == "TruckButton") {
 			UpdateCategoryButtons ((CarCategories)currentCategory, true);
-			currentCategory = (int)CarCategories.big;
+			currentCategory = (int)CarCategories.Truck;
 			UpdateCategoryButtons ((CarCategories)currentCategory, false);
 			carTier = 0;
 			UpdateArrows (carTier);
@@ -291,7 +291,7 @@ public class GarageInterface : GenericInterfaceController {
 		}
 		if (button.name == "TaxiButton") {
 			UpdateCategoryButtons ((CarCategories)currentCategory, true);
-			currentCategory = (int)CarCategories.medium;
+			currentCategory = (int)CarCategories.Taxi;
 			UpdateCategoryButtons ((CarCategories)currentCategory, false);
 			carTier = 0;
 			UpdateArrows (carTier);
@@ -300,7 +300,7 @@ public class GarageInterface : GenericInterfaceController {
 		}
 		if (button.name == "TugButton") {
 			UpdateCategoryButtons ((CarCategories)currentCategory, true);
-			currentCategory = (int)CarCategories.camion;
+			currentCategory = (int)CarCategories.AirplaneTug;
 			UpdateCategoryButtons ((CarCategories)currentCategory, false);
 			carTier = 0;
 			UpdateArrows (carTier);
@@ -308,7 +308,7 @@ public class GarageInterface : GenericInterfaceController {
 		}
 		if (button.name == "BusButton") {
 			UpdateCategoryButtons ((CarCategories)currentCategory, true);
-			currentCategory = (int)CarCategories.small;
+			currentCategory = (int)CarCategories.AirportBus;
 			UpdateCategoryButtons ((CarCategories)currentCategory, false);
 			carTier = 0;
 			UpdateArrows (carTier);
@@ -442,7 +442,7 @@ public class GarageInterface : GenericInterfaceController {
 			carDisplayInfo.propertyFields [i].propertyName.text = gcp [currentCar].carProperty [i].propertyName;
 			carDisplayInfo.propertyFields [i].propertyValue.text = gcp [currentCar].carProperty [i].propertyValue.ToString();
 
-			if (gcp [currentCar].carProperty [i].propertyIcon != CarPropertyIcon.none) {
+			if (gcp [currentCar].carProperty [i].propertyIcon != CarPropertyIcon.None) {
 				
 				Sprite temp = GetPropertyIcon (gcp [currentCar].carProperty [i].propertyIcon);
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 
-public delegate void CameraChange();
 
 public class CameraProps{
 

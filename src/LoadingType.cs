@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public enum LoadingType
 {
+    None,
     Scene,
     Interface,
     Popup

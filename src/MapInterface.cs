@@ -201,20 +201,20 @@ public class MapInterface : GenericInterfaceController {
             Debug.Log(category);
             if (GameStatus.IsCategoryAvailable(category)) {
                 CarUpgrades availableCar = GameStatus.GetAvailableCar(category);
-                if (availableCar != CarUpgrades.LockedCar) {
+                if (availableCar != CarUpgrades.NotAvailable) {
                     CheckForLevels(category, availableCar, true);
 
                     // Past level 3 each category also shows the next locked car's level, as a
                     // greyed marker that opens the garage.
                     if (GameStatus.LevelNumber > 3) {
                         CarUpgrades firstLockedCar = GameStatus.GetFirstLockedCar(category);
-                        if (firstLockedCar != CarUpgrades.LockedCar) {
+                        if (firstLockedCar != CarUpgrades.NotAvailable) {
                             CheckForLevels(category, firstLockedCar, false);
                         }
                     }
                 } else {
                     CarUpgrades firstLockedCar = GameStatus.GetFirstLockedCar(category);
-                    if (firstLockedCar != CarUpgrades.LockedCar) {
+                    if (firstLockedCar != CarUpgrades.NotAvailable) {
                         CheckForLevels(category, firstLockedCar, false);
                     }
                 }

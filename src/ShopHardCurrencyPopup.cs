@@ -141,7 +141,7 @@ public class ShopHardCurrencyPopup : GenericPopup {
 
 	// Triggered after the buy process is completed either failed or succesfully
 	private void PurchaseComplete(PurchaseStatus status,string error,ShopElement shopElement){
-		if (status == PurchaseStatus.Complete) {
+		if (status == PurchaseStatus.Success) {
 			// The credit amount comes from the purchased ShopElement, not from the label shown on
 			// the button.
 			GameStatus.TotalHardCurrency += shopElement.value;

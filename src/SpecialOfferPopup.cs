@@ -101,7 +101,7 @@ public class SpecialOfferPopup : GenericPopup {
 
 	// Triggered after the buy process is completed either failed or succesfully
 	private void PurchaseComplete(PurchaseStatus status,string error,ShopElement shopElement){
-		if (status == PurchaseStatus.Complete) {
+		if (status == PurchaseStatus.Success) {
 			// The prize constants are granted, not shopElement.value. The offer is then marked
 			// expired and saved again so it is not shown anew.
 			GameStatus.TotalCoins += prizeInCoins;

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// A Facebook user as ICustomFacebook reports it.
+/// </summary>
+public class FbUser
+{
+    public string id;
+    public string name;
+}
