@@ -7,5 +7,6 @@ public enum DayType {
     PassedDay,
     CurrentDayCanOpened,
     CurrentDayWait,
-    NextDay
+    NextDay,
+    CurrentDayComplete
 }
