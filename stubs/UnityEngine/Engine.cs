@@ -150,6 +150,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Opens the first scene: the host builds what it holds, as the player starts the game.</summary>
+		public static void OpenFirstScene(string name)
+		{
+			SceneManager.SetActive(name);
+			if (SceneBuilder != null) SceneBuilder(name);
+		}
+
 		internal static void RequestSceneLoad(string name) { sceneToLoad = name; }
 
 		internal static void ScheduleDestroy(Object obj, float delay) { toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay)); }

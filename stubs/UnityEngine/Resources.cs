@@ -169,7 +169,7 @@ namespace UnityEngine
 				foreach (object item in list) result.Add(CopyValue(item, type.GetGenericArguments()[0], map));
 				return result;
 			}
-			object target = Activator.CreateInstance(value.GetType(), true);
+			object target = Serializer.New(value.GetType());
 			foreach (FieldInfo f in Serializer.Fields(value.GetType())) f.SetValue(target, CopyValue(f.GetValue(value), f.FieldType, map));
 			return target;
 		}

@@ -80,9 +80,16 @@ namespace UnityEngine
 				if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
 				return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
 			}
-			object target = Activator.CreateInstance(type, true);
+			object target = New(type);
 			Fill(target, node.AsObject(), resolve);
 			return target;
+		}
+
+		/// <summary>A new instance as the engine makes one: through its parameterless constructor where it has one.</summary>
+		public static object New(Type type)
+		{
+			return type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		/// <summary>Sets the fields named in the JSON object; fields it does not name keep their values.</summary>
