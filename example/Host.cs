@@ -31,6 +31,8 @@ public static class Host
 		new GameObject("InterfaceCanvas").AddComponent<Canvas>();
 		new GameObject("PopupCanvas").AddComponent<Canvas>();
 		new GameObject("CanvasCamera").AddComponent<Camera>();
+		if (scene == SceneNames.InGame.ToString()) InGameScene.Build();
+		else GarageScene.Build(scene == SceneNames.Garage_Premium.ToString());
 	}
 
 	/// <summary>The player leaves the game: focus goes, as the device reports before closing it.</summary>

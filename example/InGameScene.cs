@@ -1,0 +1,9 @@
+// The host's part: what the InGame scene holds.
+using UnityEngine;
+
+public static class InGameScene
+{
+	public static void Build()
+	{
+	}
+}
