@@ -40,12 +40,24 @@ public class Advertisements
 
 	public bool IsRewardVideoAvailable() { return true; }
 
-	/// <summary>Calls completeMethod(true) at once, before this returns.</summary>
+	/// <summary>The video plays for a frame and then counts as watched: completeMethod(true) runs on the next frame.</summary>
 	public void ShowRewardedVideo(UnityAction<bool> completeMethod)
 	{
 		RewardedVideosShown++;
-		if (completeMethod != null) completeMethod(true);
+		new UnityEngine.GameObject("RewardedVideo").AddComponent<RewardedVideo>().done = completeMethod;
 	}
 
 	public void ShowInterstitial() { InterstitialsShown++; }
+
+	class RewardedVideo : UnityEngine.MonoBehaviour
+	{
+		public UnityAction<bool> done;
+
+		void Start()
+		{
+			if (done != null) done(true);
+			Destroy(gameObject);
+		}
+	}
+
 }

@@ -1,0 +1,54 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StartTests : GameTest
+{
+	[Fact]
+	public void StartBringsUpTheMapWithItsLevelsAndSelectingOneShowsItsRequirement()
+	{
+		StartGame();
+
+		Assert.Equal("MapInterface", Host.CurrentInterface.name);
+		Assert.True(Host.CurrentInterface.GetComponent<CanvasGroup>().interactable);
+		Assert.Equal("Level_1", Host.Find("LevelsHolder/LevelHolder_4/Level_1").name);
+		Assert.Null(Host.Find("Level_4"));
+		Assert.Equal("10", Host.Find("TopBar/Fuel").GetComponent<Text>().text);
+
+		Assert.True(Host.Click("Level_1/LevelButton"));
+		Assert.Equal("500", Host.Find("AvailablePopup/Reward").GetComponent<Text>().text);
+		Assert.Equal("Airport Shuttle", Host.Find("AvailablePopup/VehicleType").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void ProgressSurvivesARestartAndANewPlayerGetsTheDefaults()
+	{
+		StartGame();
+		Assert.Equal(0, Status.TotalCoins);
+		Assert.Equal(10, Status.Energy);
+		Assert.Equal(CarUpgrades.Upgrade1, Status.GetAvailableCar(CarCategories.AirportBus));
+
+		Status.TotalCoins = 1234;
+		Status.AddPlayedLevel("Level_1");
+		Status.SaveGameStatus();
+		Host.Start(dataPath);
+		Host.Wait(3);
+
+		Assert.Equal(1234, Status.TotalCoins);
+		Assert.Contains("Level_1", Status.GetPlayedLevels());
+		Assert.Null(Host.Find("Level_1"));
+		Assert.NotNull(Host.Find("Level_2"));
+	}
+
+	[Fact]
+	public void LoadingAMissingSaveReportsAnError()
+	{
+		SaveResult result = SaveResult.Success;
+		SavedProperties data = new SavedProperties();
+		SaveManager.Instance.Load<SavedProperties>(Path.Combine(dataPath, "none"), (d, r, m) => { data = d; result = r; }, false, false);
+
+		Assert.Equal(SaveResult.Error, result);
+		Assert.Null(data);
+	}
+}
