@@ -244,7 +244,7 @@ public class GameManager : Singleton<GameManager> {
 		if(!focusStatus) {
 			Debug.Log("Focus");
 			if(GameStatus.Energy != GameStatus.EnergySlots){
-				System.TimeSpan span = System.TimeSpan.FromTicks(EnergyManagerRef.GetTimeSpanToNextEnergy().Ticks + EnergyManagerRef.GetTimeToOneEnergy().Ticks * (GameStatus.EnergySlots - GameStatus.Energy + 1));
+				System.TimeSpan span = System.TimeSpan.FromTicks(EnergyManagerRef.GetTimeSpanToNextEnergy().Ticks + EnergyManagerRef.GetTimeToOneEnergy().Ticks * (GameStatus.EnergySlots - GameStatus.Energy - 1));
 				AddNotification(1, "Airport Vehicle Simulator", "Your fuel is full", span);
 			}
 			

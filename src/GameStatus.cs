@@ -736,6 +736,7 @@ public class SavedProperties
         };
 
         energy = 10;
+        levelNumber = 1;
     }
 }
 

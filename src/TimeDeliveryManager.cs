@@ -204,8 +204,7 @@ public class TimeDeliveryManager : MonoBehaviour
     
     public TimeSpan GetTimeSpanToNextDelivery()
     {
-        // This starts at zero, so an entry replaces it only when that entry's saved time is later
-        // than now.
+        // Zero while no vehicle is on its way; otherwise the shortest time left to a delivery.
         TimeSpan minTimeSpan = new TimeSpan();
 
         DeliveryTimeForCars[] deliveryTimeForCars = GameStatus.GetDeliveryTimeForCars();
@@ -214,9 +213,10 @@ public class TimeDeliveryManager : MonoBehaviour
             if (deliveryTimeForCars[i].delivering == true)
             {
                 DateTime oldTime = LoadTime(deliveryTimeForCars[i].time);
-                if(minTimeSpan > CheckTime(oldTime))
+                TimeSpan timeLeft = new TimeSpan(GameStatus.GetCategoryProperties((int)deliveryTimeForCars[i].category)[(int)deliveryTimeForCars[i].tier - 1].deliveryTime, 0, 0).Subtract(CheckTime(oldTime));
+                if(minTimeSpan == TimeSpan.Zero || minTimeSpan > timeLeft)
                 {
-                    minTimeSpan = CheckTime(oldTime);
+                    minTimeSpan = timeLeft;
                 }
             }
         }
