@@ -8,9 +8,9 @@ using UnityEngine.UI;
 /// </summary>
 public class GarageInterface : GenericInterfaceController {
 
-	int selectedPrice;
-	int selectedUpgrade;
-	int currentCategory;
+	protected int selectedPrice;
+	protected int selectedUpgrade;
+	protected int currentCategory;
 	GameObject sceneCamera;
 
 
@@ -52,7 +52,7 @@ public class GarageInterface : GenericInterfaceController {
 
 	GarageUtilItems garageUtilItems;
 
-	int carTier;
+	protected int carTier;
 
 	int carsPerCategory;
 
@@ -84,13 +84,12 @@ public class GarageInterface : GenericInterfaceController {
 		carTier = MapInterface.carTier;
 		currentCategory = MapInterface.carCategory;
 
-		// Categories 4 and above fall back to 0, since only four category tabs exist.
-		if (currentCategory >= 4)
-			currentCategory = 0;
+		// A category with no tab on this screen falls back to the first tab, at its first car.
+		if (GetCategoryButtonProperties ((CarCategories)currentCategory) == null) {
+			currentCategory = (int)categoryButtonProperties [0].category;
+			carTier = 0;
+		}
 
-		// The car count sets where the right arrow stops; it must be updated whenever the category
-		// changes.
-		carsPerCategory = GameStatus.GetCategoryProperties (currentCategory).Length;
 		UpdateArrows (carTier);
 
 		onUpdateMoney += UpdateMoneyText;
@@ -165,10 +164,12 @@ public class GarageInterface : GenericInterfaceController {
 	}
 
 	/// <summary>
-	/// The category and tier are ignored, so any delivery marks the displayed car as owned.
+	/// Marks the displayed car owned when the delivered car is it or a higher tier of its category.
 	/// </summary>
 	void HandleonCarDelivered (CarCategories cat, CarUpgrades tier)
 	{
+		if (cat != (CarCategories)currentCategory || carTier >= (int)tier)
+			return;
 		lockImage.SetActive (false);
 		deliverNowButton.SetActive (false);
 		deliverNowPopup.SetActive (false);
@@ -178,12 +179,13 @@ public class GarageInterface : GenericInterfaceController {
 	}
 
 	/// <summary>
-	/// With a single car in a category, 0 matches first, so the right arrow still shows.
+	/// The current category's car count sets where the right arrow stops; a single car shows no arrow.
 	/// </summary>
-	void UpdateArrows(int value){
+	protected void UpdateArrows(int value){
+		carsPerCategory = GameStatus.GetCategoryProperties (currentCategory).Length;
 		if (value == 0) {
 			leftArrow.SetActive (false);
-			rightArrow.SetActive(true);
+			rightArrow.SetActive(carsPerCategory > 1);
 		} else if (value == carsPerCategory - 1) {
 			leftArrow.SetActive (true);
 			rightArrow.SetActive(false);
@@ -284,8 +286,6 @@ public class GarageInterface : GenericInterfaceController {
 			UpdateCategoryButtons ((CarCategories)currentCategory, false);
 			carTier = 0;
 			UpdateArrows (carTier);
-			// carsPerCategory is not recomputed on a category switch, so UpdateArrows keeps the
-			// starting category's count.
 			RotateCamera ((CarCategories)currentCategory, carTier);
 
 		}
@@ -376,7 +376,7 @@ public class GarageInterface : GenericInterfaceController {
 		UpdateTexts (carTier);
 	}
 
-	void UpdateCategoryButtons(CarCategories carCat, bool disable){
+	protected void UpdateCategoryButtons(CarCategories carCat, bool disable){
 		CategoryButtonProperties cbp = GetCategoryButtonProperties (carCat);
 
 		// disable=true means the tab goes back to unselected and clickable.
@@ -400,7 +400,7 @@ public class GarageInterface : GenericInterfaceController {
 	/// The camera rotates and moves together over 1 second; only the rotation calls
 	/// ActivateInterface at the end.
 	/// </summary>
-	void RotateCamera(CarCategories carCategory, int carTier){
+	protected void RotateCamera(CarCategories carCategory, int carTier){
 		
 
 		CameraPositions cp = garageUtilItems.GetCameraPositions(carCategory);
@@ -471,7 +471,8 @@ public class GarageInterface : GenericInterfaceController {
 			// Any exception leaves the previous car's buy and delivery widgets as they were.
 			try{
 			DeliveryTimeForCars dtfc = GameStatus.GetGetDeliveryTimeForSelectedCar((CarCategories)currentCategory,(CarUpgrades)(currentCar + 1));
-			if (dtfc.delivering) {
+			// Premium cars have no delivery entry: they are for sale until owned.
+			if (dtfc != null && dtfc.delivering) {
 				lockImage.SetActive (false);
 				buyButtonImage.gameObject.SetActive (false);
 				deliverNowButton.SetActive (true);

@@ -19,9 +19,19 @@ public class GenericInterfaceController : MonoBehaviour {
 	}
 
 	public virtual void Start() {
-		UserInputManager.onButtonUp += PerformClickActions;
+		UserInputManager.onButtonUp += ButtonUp;
 		AssetsLoaderManager.onPopupWasClosed += PopupWasClosed;
 		ListenForInterfaceWasLoadedEvent();
+	}
+
+	/// <summary>
+	/// Clicks count only while the screen takes input, so a popup's button is not taken for the
+	/// screen's own of the same name (both have a CloseButton).
+	/// </summary>
+	void ButtonUp(GameObject button) {
+		if (GetComponent<CanvasGroup>().interactable) {
+			PerformClickActions(button);
+		}
 	}
 
 	public virtual void ListenForInterfaceWasLoadedEvent() {
@@ -53,7 +63,7 @@ public class GenericInterfaceController : MonoBehaviour {
 	}
 
 	public virtual void OnDestroy() {
-		UserInputManager.onButtonUp -= PerformClickActions;
+		UserInputManager.onButtonUp -= ButtonUp;
 		AssetsLoaderManager.onPopupWasClosed -= PopupWasClosed;
 		AssetsLoaderManager.onInterfaceWasLoaded -= AllWasLoaded;
 	}
