@@ -28,9 +28,16 @@ public static class Host
 	/// <summary>What each scene holds besides the objects that stay loaded.</summary>
 	static void BuildScene(string scene)
 	{
-		new GameObject("InterfaceCanvas").AddComponent<Canvas>();
-		new GameObject("PopupCanvas").AddComponent<Canvas>();
-		new GameObject("CanvasCamera").AddComponent<Camera>();
+		// The canvases stay loaded, as the loading overlay on them covers the change of scene.
+		if (GameObject.Find("PopupCanvas") == null)
+		{
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("InterfaceCanvas").AddComponent<Canvas>());
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("PopupCanvas").AddComponent<Canvas>());
+			// The canvases lie at z 0 in front of their camera (60 degrees of view), one unit to a screen pixel.
+			Camera canvasCamera = new GameObject("CanvasCamera").AddComponent<Camera>();
+			canvasCamera.transform.position = new Vector3(0, 0, -(float)(Screen.height / 2 / Math.Tan(Math.PI / 6)));
+			UnityEngine.Object.DontDestroyOnLoad(canvasCamera);
+		}
 		if (scene == SceneNames.InGame.ToString()) InGameScene.Build();
 		else GarageScene.Build(scene == SceneNames.Garage_Premium.ToString());
 	}
@@ -77,7 +84,7 @@ public static class Host
 		GameObject target = Find(path);
 		Button button = target == null ? null : target.GetComponent<Button>();
 		if (button == null || !button.IsInteractable()) return false;
-		if (down) button.OnPointerDown(new PointerEventData()); else { button.OnPointerExit(new PointerEventData()); button.OnPointerClick(new PointerEventData()); }
+		if (down) { button.OnPointerEnter(new PointerEventData()); button.OnPointerDown(new PointerEventData()); } else { button.OnPointerExit(new PointerEventData()); button.OnPointerClick(new PointerEventData()); }
 		return true;
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: click NAME | hold NAME | let NAME | press KEY | release KEY | tilt X | wait SECONDS | focus on|off | quit";
+	const string Help = "commands: click NAME | hold NAME | let NAME | press KEY | release KEY | tilt X | touch NAME DX DY | untouch | wait SECONDS | focus on|off | quit";
 
 	public static void Main(string[] args)
 	{
@@ -30,10 +30,22 @@ public static class Program
 				case "tilt": Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0); break;
 				case "wait": Host.Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "focus": Engine.SetFocus(arg == "on"); break;
+				case "touch": Touch(arg.Split(' ')); break;
+				case "untouch": Input.touches.Clear(); break;
 				default: Console.WriteLine(Help); continue;
 			}
 			Console.WriteLine(Host.Describe());
 		}
 		Host.Quit();
+	}
+
+	/// <summary>One finger on the screen, DX DY pixels from the named object (as "touch InterfaceSteeringWheel 0 -100").</summary>
+	static void Touch(string[] words)
+	{
+		Vector2 at = GeneralFunctions.WorldToScreen(Host.Find(words[0]).transform.position, GameObject.Find("CanvasCamera").GetComponent<Camera>());
+		at += new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+		Input.touches.Clear();
+		Input.touches.Add(new Touch { position = at });
+		Input.mousePosition = at;
 	}
 }

@@ -30,11 +30,9 @@ public class SoundTrigger : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Unlike enter, exit does not check the Truck layer, so any collider leaving fires the event.
-    /// </summary>
     void OnTriggerExit(Collider other)
     {
+        if (other.gameObject.layer != LayerMask.NameToLayer("Truck")) return;
         allColliders.Remove(other);
 
         if (airplaneTrigger)

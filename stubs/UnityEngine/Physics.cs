@@ -254,6 +254,12 @@ namespace UnityEngine
 						Stop(ba);
 						Stop(bb);
 					}
+					else
+					{
+						// A still or kinematic solid goes on holding back a body that keeps pushing into it.
+						if (bb == null || bb.isKinematic) Stop(ba);
+						if (ba == null || ba.isKinematic) Stop(bb);
+					}
 				}
 			}
 			foreach (KeyValuePair<Collider, Collider> gone in touching.Where(p => !now.Contains(p)).ToList())

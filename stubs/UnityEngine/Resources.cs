@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine host: Resources read from the game's shipped Resources folder (views as JSON .prefab files, text assets), blank placeholders for art and sound, and Instantiate's copy of an object tree.
+// Stand-in for the Unity engine host: Resources read from the game's shipped Resources folder (views as JSON .prefab files, text assets, ScriptableObject assets as .asset.json), blank placeholders for art and sound, and Instantiate's copy of an object tree.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,11 +37,21 @@ namespace UnityEngine
 				found = Prefab.Read(JsonNode.Parse(File.ReadAllText(file + ".prefab")).AsObject());
 			else if ((type == typeof(Object) || type == typeof(TextAsset)) && File.Exists(file + ".json"))
 				found = new TextAsset { text = File.ReadAllText(file + ".json") };
+			else if (typeof(ScriptableObject).IsAssignableFrom(type) && File.Exists(file + ".asset.json"))
+				found = Asset(type, File.ReadAllText(file + ".asset.json"));
 			else if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material))
 				found = (Object)Activator.CreateInstance(type);
 			if (found != null) found.name = Path.GetFileName(path);
 			loaded[key] = found;
 			return found;
+		}
+
+		/// <summary>A ScriptableObject asset: its fields as JSON; a field holding another asset names its Resources path.</summary>
+		static Object Asset(Type type, string json)
+		{
+			var asset = (Object)Serializer.New(type);
+			Serializer.Fill(asset, JsonNode.Parse(json).AsObject(), (node, t) => Load((string)node, t));
+			return asset;
 		}
 
 		public static void UnloadUnusedAssets() { }

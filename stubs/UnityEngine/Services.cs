@@ -106,7 +106,13 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down)
 		{
 			if (down) held.Add(key);
-			else if (held.Remove(key)) { released.Add(key); releasedFrame = Time.frameCount + 1; }
+			else if (held.Remove(key))
+			{
+				// Keys let go for an earlier frame are up no longer.
+				if (releasedFrame != Time.frameCount + 1) released.Clear();
+				released.Add(key);
+				releasedFrame = Time.frameCount + 1;
+			}
 		}
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return releasedFrame == Time.frameCount && released.Contains(key); }
