@@ -48,7 +48,7 @@ public static class Host
 	/// <summary>Lets the given seconds of game time pass, frame by frame.</summary>
 	public static void Wait(float seconds) { Engine.Run(seconds); }
 
-	/// <summary>Finds an active object by name, or by the end of its path ("Level_1/LevelButton").</summary>
+	/// <summary>Finds an active object by name, or by the end of its path ("Level_0/LevelButton").</summary>
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Split('/');

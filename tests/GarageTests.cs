@@ -22,7 +22,7 @@ public class GarageTests : GameTest
 	void OpenGarageOnPassengerBus(int coins, int credits)
 	{
 		StartWith(coins, credits);
-		Click("Level_5/LevelButton");
+		Click("Level_4/LevelButton");
 		Click("PlayButton", 3);
 		Assert.Equal("Passenger Bus", Text("Car/Name"));
 	}
@@ -71,8 +71,8 @@ public class GarageTests : GameTest
 		Assert.NotNull(Host.Find("Lock"));
 
 		Click("MapButton", 3);
-		Assert.NotNull(Host.Find("Level_5/LevelButton"));
-		Click("Level_5/LevelButton");
+		Assert.NotNull(Host.Find("Level_4/LevelButton"));
+		Click("Level_4/LevelButton");
 		Assert.True(Host.Find("AvailablePopup").activeSelf);
 	}
 

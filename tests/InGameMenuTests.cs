@@ -9,13 +9,16 @@ public class InGameMenuTests : GameTest
 	static string PopupName { get { return Host.CurrentPopup ? Host.CurrentPopup.name : null; } }
 	static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
 
-	/// <summary>A new player starts level 1 and picks the controls in the popup the first level shows.</summary>
+	/// <summary>A new player starts the first level, reads its text and picks the controls in the popup that follows.</summary>
 	void Play(string controls)
 	{
 		StartGame();
-		Assert.True(Host.Click("Level_1/LevelButton"));
+		Assert.True(Host.Click("Level_0/LevelButton"));
 		Assert.True(Host.Click("PlayButton"));
 		Host.Wait(4);
+		Assert.Equal("TextPopup", PopupName);
+		Assert.True(Host.Click("CloseButton"));
+		Host.Wait(1);
 		Assert.Equal("SelectControlsPopup", PopupName);
 		Assert.True(Host.Click(controls));
 		Host.Wait(1);

@@ -8,12 +8,13 @@ using Xunit;
 public class LevelTests : GameTest
 {
 	/// <summary>Plays the level from the map, on a save that drives with the keyboard.</summary>
-	void Play(string level = "Level_1", Action<SavedProperties> edit = null)
+	void Play(string level = "Level_0", Action<SavedProperties> edit = null)
 	{
 		StartOnSave(edit);
 		Assert.True(Host.Click(level + "/LevelButton"));
 		Assert.True(Host.Click("PlayButton"));
 		Host.Wait(4);
+		if (Host.Click("TextPopup/CloseButton")) Host.Wait(1);
 		if (Host.Click("SelectControlsPopup/CloseButton")) Host.Wait(1);
 	}
 
@@ -55,7 +56,7 @@ public class LevelTests : GameTest
 		Play();
 		Assert.Equal(9, Status.Energy);
 		Assert.Equal("InGameInterface", Host.CurrentInterface.name);
-		Assert.Equal("Level_1", Text("InGameInterface/Level"));
+		Assert.Equal("Level_0", Text("InGameInterface/Level"));
 		Assert.Equal(new Vector3(414, 0, -195), Car.transform.position);
 		Assert.NotNull(GameObject.Find("RoadBlock_0"));
 		Assert.NotNull(GameObject.Find("ParkingAirportBus1(Clone)"));
@@ -89,7 +90,7 @@ public class LevelTests : GameTest
 	[Fact]
 	public void PeopleBoardAtTheFirstParkingBeforeTheLevelCanEnd()
 	{
-		Play("Level_2", s => s.playedLevels.Add("Level_1"));
+		Play("Level_1", s => s.playedLevels.Add("Level_0"));
 		Assert.Equal(3, Engine.Objects.Count(o => o.name == "Waits"));
 		Hold(10, () => Host.Find("Boarding") != null, KeyCode.UpArrow);
 		Vector3 stop = Car.transform.position;
@@ -135,14 +136,14 @@ public class LevelTests : GameTest
 		Assert.True(Host.Click("NextButton"));
 		Host.Wait(4);
 		Assert.Equal(500, Status.TotalCoins);
-		Assert.Equal(new[] { "Level_1" }, Status.GetPlayedLevels());
+		Assert.Equal(new[] { "Level_0" }, Status.GetPlayedLevels());
 		Assert.Equal(2, Status.LevelNumber);
 		Assert.True(Status.IsCategoryAvailable(CarCategories.AirplaneTug));
-		Assert.Equal("Level_2", Text("InGameInterface/Level"));
+		Assert.Equal("Level_1", Text("InGameInterface/Level"));
 		Assert.Equal(8, Status.Energy);
 		string saved = System.IO.File.ReadAllText(dataPath + "/" + GameStatusTracker.fileName);
 		Assert.Contains("\"totalCoins\":500", saved);
-		Assert.Contains("Level_1", saved);
+		Assert.Contains("Level_0", saved);
 	}
 
 	[Fact]
@@ -191,21 +192,21 @@ public class LevelTests : GameTest
 	[Fact]
 	public void EveryLevelBuildsItsVehicleParkingsAndTraffic()
 	{
-		for (int n = 1; n <= 6; n++)
+		for (int n = 0; n < 6; n++)
 		{
 			Load(n);
 			Assert.Empty(Engine.Exceptions);
 			Assert.Equal("Level_" + n, Text("InGameInterface/Level"));
-			Assert.Equal(n == 4 ? 2 : 1, UnityEngine.Object.FindObjectsOfType<CarController>().Length);
-			Assert.Equal(n == 3 ? 2 : 0, UnityEngine.Object.FindObjectsOfType<Bot>().Length);
-			Assert.Equal(n == 2 ? 4 : 0, UnityEngine.Object.FindObjectsOfType<PeopleController>().Length);
+			Assert.Equal(n == 3 ? 2 : 1, UnityEngine.Object.FindObjectsOfType<CarController>().Length);
+			Assert.Equal(n == 2 ? 2 : 0, UnityEngine.Object.FindObjectsOfType<Bot>().Length);
+			Assert.Equal(n == 1 ? 4 : 0, UnityEngine.Object.FindObjectsOfType<PeopleController>().Length);
 		}
 	}
 
 	[Fact]
 	public void BotsDrivingThroughTheAirplaneZoneLeaveThePlanesAlone()
 	{
-		Load(3);
+		Load(2);
 		Host.Wait(40);
 		Assert.All(Engine.Objects.Where(o => o.name == "Airplane"), plane => Assert.False(plane.GetComponent<Animator>().GetBool("stop")));
 	}

@@ -12,11 +12,11 @@ public class StartTests : GameTest
 
 		Assert.Equal("MapInterface", Host.CurrentInterface.name);
 		Assert.True(Host.CurrentInterface.GetComponent<CanvasGroup>().interactable);
-		Assert.Equal("Level_1", Host.Find("LevelsHolder/LevelHolder_4/Level_1").name);
-		Assert.Null(Host.Find("Level_4"));
+		Assert.Equal("Level_0", Host.Find("LevelsHolder/LevelHolder_4/Level_0").name);
+		Assert.Null(Host.Find("Level_3"));
 		Assert.Equal("10", Host.Find("TopBar/Fuel").GetComponent<Text>().text);
 
-		Assert.True(Host.Click("Level_1/LevelButton"));
+		Assert.True(Host.Click("Level_0/LevelButton"));
 		Assert.Equal("500", Host.Find("AvailablePopup/Reward").GetComponent<Text>().text);
 		Assert.Equal("Airport Shuttle", Host.Find("AvailablePopup/VehicleType").GetComponent<Text>().text);
 	}
@@ -30,15 +30,15 @@ public class StartTests : GameTest
 		Assert.Equal(CarUpgrades.Upgrade1, Status.GetAvailableCar(CarCategories.AirportBus));
 
 		Status.TotalCoins = 1234;
-		Status.AddPlayedLevel("Level_1");
+		Status.AddPlayedLevel("Level_0");
 		Status.SaveGameStatus();
 		Host.Start(dataPath);
 		Host.Wait(3);
 
 		Assert.Equal(1234, Status.TotalCoins);
-		Assert.Contains("Level_1", Status.GetPlayedLevels());
-		Assert.Null(Host.Find("Level_1"));
-		Assert.NotNull(Host.Find("Level_2"));
+		Assert.Contains("Level_0", Status.GetPlayedLevels());
+		Assert.Null(Host.Find("Level_0"));
+		Assert.NotNull(Host.Find("Level_1"));
 	}
 
 	[Fact]
