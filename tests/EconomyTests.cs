@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Area730.Notifications;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -10,12 +9,6 @@ using Xunit;
 /// <summary>Jobs 12-19: fuel, daily reward, special offer, shops, ads, tutorials, small popups, notifications.</summary>
 public class EconomyTests : GameTest
 {
-	/// <summary>The store connection is static, as in a real process; each test starts as a fresh process would.</summary>
-	public EconomyTests()
-	{
-		typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
 	/// <summary>Starts on a save made by edit, with timers (PlayerPrefs keys) started the given hours ago.</summary>
 	void StartWith(Action<SavedProperties> edit, params (string key, double hours)[] timers)
 	{

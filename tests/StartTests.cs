@@ -42,6 +42,30 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void ParentPopupReopensThePreviousPopupAndClosesWhenThereIsNone()
+	{
+		StartGame();
+		Click("ShopCoinsButton");
+		Click("Button_1");
+		Assert.Equal("BuyConfirmationPopup", Host.CurrentPopup.name);
+		Assert.Equal("Purchase Failed", Host.Find("BuyConfirmationPopup/Info").GetComponent<Text>().text);
+
+		Click("CloseButton");
+		Assert.Equal("ShopCoinsPopup", Host.CurrentPopup.name);
+		Assert.False(Host.CurrentInterface.GetComponent<CanvasGroup>().interactable);
+
+		Click("CloseButton");
+		Assert.Null(Host.CurrentPopup);
+		Assert.True(Host.CurrentInterface.GetComponent<CanvasGroup>().interactable);
+	}
+
+	static void Click(string name)
+	{
+		Assert.True(Host.Click(name));
+		Host.Wait(1);
+	}
+
+	[Fact]
 	public void LoadingAMissingSaveReportsAnError()
 	{
 		SaveResult result = SaveResult.Success;
