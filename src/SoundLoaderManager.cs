@@ -9,10 +9,6 @@ using UnityEngine;
 public class SoundLoaderManager : MonoBehaviour {
 
 	/// <summary>
-	/// Above this many fx sources, a new fx sound takes over a source that is not looping.
-	/// </summary>
-	const int maxFxSources = 10;
-	/// <summary>
 	/// Seconds a FadeInLoop or FadeOutLoop takes from silence to full volume or back.
 	/// </summary>
 	const float fadeTime = 1f;
@@ -22,7 +18,6 @@ public class SoundLoaderManager : MonoBehaviour {
 
 	List<AudioSource> fxSources = new List<AudioSource>();
 	Dictionary<AudioSource, SoundNames> fxSourceSounds = new Dictionary<AudioSource, SoundNames>();
-	int nextFxSource;
 
 	List<AudioSource> specialSources = new List<AudioSource>();
 	List<AudioSource> freeSpecialSources = new List<AudioSource>();
@@ -31,8 +26,6 @@ public class SoundLoaderManager : MonoBehaviour {
 	SoundNames loopSound;
 	bool fading;
 	float fadeTarget;
-
-	Dictionary<SoundNames, AudioClip> loadedClips = new Dictionary<SoundNames, AudioClip>();
 
 	/// <summary>
 	/// Takes the saved statuses; sounds already playing are muted or unmuted to match.
@@ -236,8 +229,7 @@ public class SoundLoaderManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A free source, a new one while under maxFxSources, or else the next source that is not
-	/// looping.
+	/// A source that is not playing, or a new one.
 	/// </summary>
 	AudioSource GetFxSource()
 	{
@@ -246,49 +238,17 @@ public class SoundLoaderManager : MonoBehaviour {
 				return fxSources[i];
 			}
 		}
-		if(fxSources.Count < maxFxSources) {
-			AudioSource source = gameObject.AddComponent<AudioSource>();
-			source.playOnAwake = false;
-			fxSources.Add(source);
-			return source;
-		}
-		for(int i = 0; i < fxSources.Count; i++) {
-			nextFxSource = (nextFxSource + 1) % fxSources.Count;
-			if(!fxSources[nextFxSource].loop) {
-				return fxSources[nextFxSource];
-			}
-		}
-		AudioSource extra = gameObject.AddComponent<AudioSource>();
-		extra.playOnAwake = false;
-		fxSources.Add(extra);
-		return extra;
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		source.playOnAwake = false;
+		fxSources.Add(source);
+		return source;
 	}
 
 	/// <summary>
-	/// Clip "Sounds/" + the name AllSounds gives for sound, kept once loaded. A missing name or
-	/// clip gives null, which plays nothing; a missing clip is remembered so it is looked up and
-	/// logged only once.
+	/// Clip "Sounds/" + the name AllSounds gives for sound.
 	/// </summary>
 	AudioClip GetClip(SoundNames sound)
 	{
-		AudioClip clip;
-		if(loadedClips.TryGetValue(sound, out clip)) {
-			return clip;
-		}
-		string clipName;
-		try {
-			clipName = GameManager.Instance.AllGameSounds.GetSoundName(sound);
-		}
-		catch(System.Exception e) {
-			// Not remembered: AllSounds may only be missing for now.
-			Debug.LogWarning("No clip name for " + sound + ": " + e.Message);
-			return null;
-		}
-		clip = Resources.Load<AudioClip>("Sounds/" + clipName);
-		if(clip == null) {
-			Debug.LogWarning("Sound clip missing: Sounds/" + clipName);
-		}
-		loadedClips[sound] = clip;
-		return clip;
+		return Resources.Load<AudioClip>("Sounds/" + GameManager.Instance.AllGameSounds.GetSoundName(sound));
 	}
 }

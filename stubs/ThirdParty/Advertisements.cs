@@ -1,4 +1,4 @@
-// Stand-in for the ad service: no ad is shown; a rewarded video counts as watched at once, and the shows are counted for tests.
+// Stand-in for the ad service: no ad is shown; a rewarded video counts as watched on the next frame, and the shows are counted for tests.
 using System;
 using UnityEngine.Events;
 
