@@ -130,27 +130,23 @@ namespace UnityEngine.Purchasing
 	public static class UnityPurchasing
 	{
 		static bool approveNext;
-		static readonly Dictionary<string, decimal> prices = new Dictionary<string, decimal>();
 
 		/// <summary>
-		/// Calls listener.OnInitialized at once with every configured product on sale, priced 1 USD
-		/// unless SetPrice said otherwise.
+		/// Calls listener.OnInitialized at once with every configured product on sale, priced 1 USD.
 		/// </summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			var store = new Store(listener);
 			foreach (ProductDefinition definition in builder.definitions)
 			{
-				decimal price;
-				if (!prices.TryGetValue(definition.id, out price)) price = 1m;
 				store.products.Add(new Product
 				{
 					definition = definition,
 					availableToPurchase = true,
 					metadata = new ProductMetadata
 					{
-						localizedPrice = price,
-						localizedPriceString = price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " USD",
+						localizedPrice = 1m,
+						localizedPriceString = "1.00 USD",
 						isoCurrencyCode = "USD"
 					}
 				});
@@ -160,9 +156,6 @@ namespace UnityEngine.Purchasing
 
 		/// <summary>For tests only: the next InitiatePurchase is paid for, and goes to ProcessPurchase.</summary>
 		public static void ApproveNextPurchase() { approveNext = true; }
-
-		/// <summary>For tests only: the price a product gets at the next Initialize.</summary>
-		public static void SetPrice(string productId, decimal price) { prices[productId] = price; }
 
 		class Store : IStoreController, IExtensionProvider, IAppleExtensions
 		{

@@ -238,7 +238,7 @@ namespace UnityEngine
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				object result = m.Invoke(target, ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) });
-				if (result is IEnumerator routine && target is MonoBehaviour mb && name != "StartCoroutine") return mb.StartCoroutine(routine);
+				if (result is IEnumerator routine && target is MonoBehaviour mb) return mb.StartCoroutine(routine);
 				return result;
 			}
 			catch (TargetInvocationException e) { Log(e.InnerException); return null; }

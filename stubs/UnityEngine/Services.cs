@@ -56,7 +56,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
