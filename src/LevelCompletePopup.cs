@@ -32,12 +32,12 @@ public class LevelCompletePopup : GenericPopup {
 			Advertisements.Instance.ShowRewardedVideo (VideoRewardWasSeen);
 		}
 		// Without the video the earnings are paid once; after it the request was already answered.
-		if (button.name == "MenuButton") {
+		if (button.name == AllButtons.MenuButton_LevelCompleted.ToString ()) {
 			SoundLoader.AddFxSound (SoundNames.ButtonBack, false);
 			LevelManager.TriggerLevelSaveRequestedEvent (1f);
 			AssetsLoader.Load (GameStatus.GetRequiredScene (), GameStatus.GetRequiredInterface ());
 		}
-		if (button.name == "NextButton") {
+		if (button.name == AllButtons.NextLevelButton_LevelCompleted.ToString ()) {
 			SoundLoader.AddFxSound (SoundNames.ButtonPlay, false);
 			LevelManager.TriggerLevelSaveRequestedEvent (1f);
 			SaveManager.Instance.Load<AllLevelsRequirements> ("GameConfig/AllLevelProperties", PlayNextLevel);

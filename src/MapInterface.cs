@@ -507,14 +507,14 @@ public class MapInterface : GenericInterfaceController {
                 GameManager.Instance.TutorialManagerRef.ShowInterfaceTutorial(gameObject.name);
             }
 
-            if (level.requiredCategory == CarCategories.Ambulance
+            if (!available && (level.requiredCategory == CarCategories.Ambulance
                 || level.requiredCategory == CarCategories.BaggageTug
                 || level.requiredCategory == CarCategories.StairsTruck
-                || level.requiredCategory == CarCategories.FireTruck) {
+                || level.requiredCategory == CarCategories.FireTruck)) {
 
                 // Renaming the button changes which branch of PerformClickActions handles the next
-                // click: these categories send the player to the premium garage instead of
-                // starting the level.
+                // click: a level of these categories that is not available sends the player to the
+                // premium garage to buy its vehicle instead of starting the level.
                 playButtonGO.name = "PremiumGarage";
             } else {
                 playButtonGO.name = "PlayButton";

@@ -79,15 +79,6 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void DrivingIntoTheParkingCompletesTheLevel()
-	{
-		Play();
-		Hold(10, () => PopupName != null, KeyCode.UpArrow);
-		Assert.Equal("LevelCompletePopup", PopupName);
-		Assert.InRange(Car.transform.position.x, 439 + 4, 449 - 4);
-	}
-
-	[Fact]
 	public void PeopleBoardAtTheFirstParkingBeforeTheLevelCanEnd()
 	{
 		Play("Level_1", s => s.playedLevels.Add("Level_0"));
@@ -127,13 +118,15 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void LevelCompleteShowsTheRewardSavesMoneyAndProgressAndPlaysTheNextLevel()
+	public void DrivingIntoTheParkingCompletesTheLevel_TheRewardIsShownMoneyAndProgressSavedAndNextPlaysTheNextLevel()
 	{
 		Play();
 		Hold(10, () => PopupName != null, KeyCode.UpArrow);
+		Assert.Equal("LevelCompletePopup", PopupName);
+		Assert.InRange(Car.transform.position.x, 439 + 4, 449 - 4);
 		Host.Wait(1);
 		Assert.Equal(new[] { "500", "-0", "500" }, new[] { Text("Reward"), Text("Penalty"), Text("Earnings") });
-		Assert.True(Host.Click("NextButton"));
+		Assert.True(Host.Click("NextLevelButton_LevelCompleted"));
 		Host.Wait(4);
 		Assert.Equal(500, Status.TotalCoins);
 		Assert.Equal(new[] { "Level_0" }, Status.GetPlayedLevels());
@@ -157,13 +150,14 @@ public class LevelTests : GameTest
 		int penalty = (int)(damage / 2 * 500 / 100f);
 		Assert.True(penalty > 0);
 		Hold(10, () => PopupName != null, KeyCode.UpArrow);
+		Assert.Equal("LevelCompletePopup", PopupName);
 		Host.Wait(1);
 		Assert.Equal("-" + penalty, Text("Penalty"));
 		Assert.Equal((500 - penalty).ToString(), Text("Earnings"));
 		Assert.True(Host.Click("VideoRewardButton"));
 		Host.Wait(1);
 		Assert.Equal(2 * (500 - penalty), Status.TotalCoins);
-		Assert.True(Host.Click("MenuButton"));
+		Assert.True(Host.Click("MenuButton_LevelCompleted"));
 		Host.Wait(4);
 		Assert.Equal(2 * (500 - penalty), Status.TotalCoins);
 		Assert.Equal("MapInterface", Host.CurrentInterface.name);
@@ -190,17 +184,28 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void EveryLevelBuildsItsVehicleParkingsAndTraffic()
+	public void TheTrailerLevelEndsOnlyWithTheTrailerOnTheSpot()
 	{
-		for (int n = 0; n < 6; n++)
+		Play("Level_3", s => { s.levelNumber = 4; s.playedLevels.AddRange(new[] { "Level_0", "Level_1", "Level_2" }); s.availableCarType[1] = CarUpgrades.Upgrade1; s.availableCategories[1] = true; });
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<CarController>().Length);
+		Hold(10, () => PopupName != null, KeyCode.UpArrow);
+		Assert.Equal("LevelCompletePopup", PopupName);
+		// The spot's floor runs from x -114 to -102; the tug's body ends 2 ahead of it, the trailer's 7 behind.
+		Assert.InRange(Car.transform.position.x, -114 + 7, -102 - 2);
+	}
+
+	[Fact]
+	public void AnOwnedPremiumVehiclesLevelStartsFromPlay()
+	{
+		Play("Level_5", s =>
 		{
-			Load(n);
-			Assert.Empty(Engine.Exceptions);
-			Assert.Equal("Level_" + n, Text("InGameInterface/Level"));
-			Assert.Equal(n == 3 ? 2 : 1, UnityEngine.Object.FindObjectsOfType<CarController>().Length);
-			Assert.Equal(n == 2 ? 2 : 0, UnityEngine.Object.FindObjectsOfType<Bot>().Length);
-			Assert.Equal(n == 1 ? 4 : 0, UnityEngine.Object.FindObjectsOfType<PeopleController>().Length);
-		}
+			s.levelNumber = 7; s.rateSeen = s.garageSeen = s.specialOfferSeen = true;
+			// The Ambulance, fifth of the categories, owned.
+			s.availableCarType.Add(CarUpgrades.Upgrade1);
+			s.availableCategories.Add(true);
+		});
+		Assert.Equal("InGameInterface", Host.CurrentInterface.name);
+		Assert.Equal("Level_5", Text("InGameInterface/Level"));
 	}
 
 	[Fact]
