@@ -35,7 +35,8 @@ public class FuelPopup : GenericPopup {
 
 	public override void PerformClickActionsPopup (GameObject button) {
 		base.PerformClickActionsPopup (button);
-		if (button.name == "RefillButton") {
+		// A full tank or unlimited fuel has nothing to refill.
+		if (button.name == "RefillButton" && GameStatus.Energy < GameStatus.EnergySlots && !GameStatus.UnlimitedRefill) {
 			BuyWithCredits (GameStatus.fullRefillPrice, false);
 		}
 		if (button.name == "UnlimitedButton") {

@@ -24,7 +24,12 @@ public class InGameMenuPopup : GenericPopup {
 		}
 		if (button.name == AllButtons.RestartButton_InGameMenuPopup.ToString ()) {
 			SoundLoader.AddFxSound(SoundNames.ButtonOk,false);
-			AssetsLoader.Load (SceneNames.InGame.ToString (), GUIInterfaceNames.InGameInterface.ToString ());
+			// As on the map, a level starts only with fuel for it; without, the fuel shop opens.
+			if (GameStatus.Energy >= GameStatus.EnergyPerLevel) {
+				AssetsLoader.Load (SceneNames.InGame.ToString (), GUIInterfaceNames.InGameInterface.ToString ());
+			} else {
+				AssetsLoader.Load (PopupNames.FuelPopup.ToString ());
+			}
 		}
 		if (button.name == AllButtons.MenuButton_InGameMenuPopup.ToString ()) {
 			SoundLoader.AddFxSound(SoundNames.ButtonBack,false);

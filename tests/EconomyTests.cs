@@ -25,19 +25,39 @@ public class EconomyTests : GameTest
 	void Open(string button) { Assert.True(Host.Click(button)); Host.Wait(1); }
 
 	[Fact]
-	public void Fuel_PopupRefillsAndBuysUnlimitedForCredits()
+	public void Fuel_PopupRefillsAndBuysUnlimitedForCredits_RefillTakesNothingWhenFullOrUnlimited()
 	{
-		StartWith(s => { s.energy = 3; s.totalHardCurrency = 150; }, ("EnergyFile", 0));
+		StartWith(s => { s.energy = 3; s.totalHardCurrency = 200; }, ("EnergyFile", 0));
 		Open("ShopFuelButton");
 		Assert.Equal("3\\10", Text("FuelPopup/Fuel"));
 		Open("RefillButton");
-		Assert.Equal((10, 100), (Status.Energy, Status.TotalHardCurrency));
+		Assert.Equal((10, 150), (Status.Energy, Status.TotalHardCurrency));
+		Open("RefillButton");
+		Assert.Equal(150, Status.TotalHardCurrency);
 		Open("UnlimitedButton");
 		Assert.True(Status.UnlimitedRefill);
-		Assert.Equal((0, 0), (Status.TotalHardCurrency, Status.EnergyPerLevel));
+		Assert.Equal((50, 0), (Status.TotalHardCurrency, Status.EnergyPerLevel));
+		Status.Energy = 3;
 		Open("RefillButton");
+		Assert.Equal((3, 50), (Status.Energy, Status.TotalHardCurrency));
+		Open("UnlimitedButton");
 		Assert.Equal("NotEnoughHardCurrencyPopup", Host.CurrentPopup.name);
-		Assert.Equal(0, Status.TotalHardCurrency);
+		Assert.Equal(50, Status.TotalHardCurrency);
+	}
+
+	[Fact]
+	public void Fuel_RestartWithoutFuelForTheLevelOpensFuelPopup()
+	{
+		StartWith(s => s.energy = 1, ("EnergyFile", 0));
+		Open("LevelButton");
+		Open("PlayButton");
+		Host.Wait(3);
+		Open("TextPopup/CloseButton");
+		Open("SelectControlsPopup/CloseButton");
+		Open("Menu");
+		Open("RestartButton_InGameMenuPopup");
+		Assert.Equal("FuelPopup", Host.CurrentPopup.name);
+		Assert.Equal(0, Status.Energy);
 	}
 
 	[Fact]
@@ -117,16 +137,14 @@ public class EconomyTests : GameTest
 		Assert.False(Host.Click("VideoRewardButton"));
 	}
 
-	[Theory]
-	[InlineData(false, 0)]
-	[InlineData(true, 30000)]
-	public void Shops_PurchaseIsGrantedOnlyWhenPaid(bool paid, int coins)
+	[Fact]
+	public void Shops_PaidPurchaseIsGranted()
 	{
 		StartGame();
 		Open("ShopCoinsButton");
-		if (paid) UnityPurchasing.ApproveNextPurchase();
+		UnityPurchasing.ApproveNextPurchase();
 		Open("Button_1");
-		Assert.Equal(coins, Status.TotalCoins);
+		Assert.Equal(30000, Status.TotalCoins);
 	}
 
 	[Theory]

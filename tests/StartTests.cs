@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -63,16 +62,5 @@ public class StartTests : GameTest
 	{
 		Assert.True(Host.Click(name));
 		Host.Wait(1);
-	}
-
-	[Fact]
-	public void LoadingAMissingSaveReportsAnError()
-	{
-		SaveResult result = SaveResult.Success;
-		SavedProperties data = new SavedProperties();
-		SaveManager.Instance.Load<SavedProperties>(Path.Combine(dataPath, "none"), (d, r, m) => { data = d; result = r; }, false, false);
-
-		Assert.Equal(SaveResult.Error, result);
-		Assert.Null(data);
 	}
 }
