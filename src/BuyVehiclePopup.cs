@@ -19,13 +19,24 @@ public class BuyVehiclePopup : GenericPopup {
 		infoText.text = GameStatus.GetCategoryProperties ((int)category) [(int)Garage.GetSelectedCarUpgrade () - 1].name + ": " + Garage.GetSelectedPrice ();
 	}
 
+	/// <summary>
+	/// Once in view, the popup points at its buy button until the player has bought a car, as the
+	/// garage does for its own hints.
+	/// </summary>
+	public override void EnablePopup () {
+		base.EnablePopup ();
+		GameManager.Instance.TutorialManagerRef.ActivateTutorial (TutorialManager.TutorialTypes.BuyButton_BuyVehiclePopup);
+		GameManager.Instance.TutorialManagerRef.ShowInterfaceTutorial (gameObject.name, true);
+	}
+
 	public override void PerformClickActionsPopup (GameObject button) {
 		base.PerformClickActionsPopup (button);
 		if (button.name == "ClosePopupButton") {
 			SoundLoader.AddFxSound (SoundNames.ButtonBack, false);
 			ClosePopup (true, null);
 		}
-		if (button.name == "ConfirmButton") {
+		if (button.name == "BuyButtonPopup") {
+			TutorialManager.TriggerInterfaceTutorialDone ();
 			SoundLoader.AddFxSound (SoundNames.ButtonOk, false);
 			Buy ();
 			ClosePopup (true, null);

@@ -67,7 +67,7 @@ public class GenericPopup : MonoBehaviour {
 		GetComponent<CanvasGroup>().interactable = false;
 	}
 
-	public void EnablePopup() {
+	public virtual void EnablePopup() {
 		GetComponent<CanvasGroup>().interactable = true;
 	}
 

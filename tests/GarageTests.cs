@@ -32,7 +32,9 @@ public class GarageTests : GameTest
 		OpenGarageOnPassengerBus(50000, 100);
 		Click("BuyButton");
 		Assert.Equal("BuyVehiclePopup", Host.CurrentPopup.name);
-		Click("ConfirmButton");
+		Assert.NotNull(Host.Find("BuyButton_BuyVehiclePopup/BuyButtonPopup"));
+		Click("BuyButtonPopup");
+		Assert.Null(Host.Find("BuyButton_BuyVehiclePopup"));
 		Assert.Equal(2000, Status.TotalCoins);
 		return Status.GetGetDeliveryTimeForSelectedCar(CarCategories.AirportBus, CarUpgrades.Upgrade2);
 	}
@@ -111,7 +113,7 @@ public class GarageTests : GameTest
 		Assert.Null(Host.Find("Right"));
 		Click("FireTruckButton", 2);
 		Click("BuyButton");
-		Click("ConfirmButton");
+		Click("BuyButtonPopup");
 		Assert.Equal(0, Status.TotalHardCurrency);
 		Assert.Equal(CarUpgrades.Upgrade1, Status.GetAvailableCar(CarCategories.FireTruck));
 		Assert.True(Status.IsCategoryAvailable(CarCategories.FireTruck));
