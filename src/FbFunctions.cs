@@ -8,8 +8,6 @@ using Facebook.Unity;
 /// </summary>
 public class FbFunctions : MonoBehaviour {
 
-	bool initStarted;
-
 	/// <summary>
 	/// Initializes the SDK on the first call and activates the app once it is ready.
 	/// </summary>
@@ -18,20 +16,8 @@ public class FbFunctions : MonoBehaviour {
 		if(FB.IsInitialized) {
 			FB.ActivateApp();
 		}
-		else if(!initStarted) {
-			initStarted = true;
-			FB.Init(InitComplete);
-		}
-	}
-
-	void InitComplete()
-	{
-		initStarted = false;
-		if(FB.IsInitialized) {
-			FB.ActivateApp();
-		}
 		else {
-			Debug.Log("Facebook SDK failed to initialize");
+			FB.Init(FB.ActivateApp);
 		}
 	}
 
@@ -47,15 +33,12 @@ public class FbFunctions : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Purchase of price in currency; an empty currency is sent as USD.
+	/// Purchase of price in currency.
 	/// </summary>
 	public void LogPurchase(string storeID, int price, string currency)
 	{
 		if(!FB.IsInitialized) {
 			return;
-		}
-		if(string.IsNullOrEmpty(currency)) {
-			currency = "USD";
 		}
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters[AppEventParameterName.ContentID] = storeID;

@@ -10,7 +10,7 @@ public static class GeneralFunctions {
 
 	/// <summary>
 	/// Shows Resources "Loading/LoadingIndicator" on top of the "PopupCanvas". Only one is shown at
-	/// a time; if the prefab or the canvas is missing, a warning is logged and nothing is shown.
+	/// a time.
 	/// </summary>
 	public static void StartLoadingIndicator()
 	{
@@ -19,15 +19,8 @@ public static class GeneralFunctions {
 			return;
 		}
 
-		GameObject prefab = Resources.Load<GameObject>("Loading/LoadingIndicator");
-		GameObject popupCanvas = GameObject.Find("PopupCanvas");
-		if(prefab == null || popupCanvas == null) {
-			Debug.LogWarning("Loading indicator not shown: prefab or PopupCanvas missing");
-			return;
-		}
-
-		loadingIndicator = Object.Instantiate(prefab);
-		loadingIndicator.transform.SetParent(popupCanvas.transform, false);
+		loadingIndicator = Object.Instantiate(Resources.Load<GameObject>("Loading/LoadingIndicator"));
+		loadingIndicator.transform.SetParent(GameObject.Find("PopupCanvas").transform, false);
 		loadingIndicator.transform.SetAsLastSibling();
 	}
 
@@ -44,14 +37,10 @@ public static class GeneralFunctions {
 
 	/// <summary>
 	/// Screen position in pixels of a world point seen through camera, the same space as
-	/// Input.mousePosition and touch positions. A null camera (overlay canvas) returns the point as
-	/// it is.
+	/// Input.mousePosition and touch positions.
 	/// </summary>
 	public static Vector2 WorldToScreen(Vector3 worldPoint, Camera camera)
 	{
-		if(camera == null) {
-			return new Vector2(worldPoint.x, worldPoint.y);
-		}
 		Vector3 screenPoint = camera.WorldToScreenPoint(worldPoint);
 		return new Vector2(screenPoint.x, screenPoint.y);
 	}

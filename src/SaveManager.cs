@@ -44,9 +44,7 @@ public class SaveManager : ISaveClass {
 		}
 
 		// The callback runs outside the try, so an exception in it is not reported as a failed save.
-		if(CompleteMethod != null) {
-			CompleteMethod(result, message);
-		}
+		CompleteMethod(result, message);
 	}
 
 	/// <summary>
@@ -96,9 +94,7 @@ public class SaveManager : ISaveClass {
 		}
 
 		// The callback runs outside the try, so an exception in it is not reported as a failed load.
-		if(LoadCompleteMethod != null) {
-			LoadCompleteMethod(data, result, message);
-		}
+		LoadCompleteMethod(data, result, message);
 	}
 
 	/// <summary>

@@ -14,7 +14,7 @@ public class EconomyTests : GameTest
 	{
 		var save = new SavedProperties();
 		edit(save);
-		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, null, false);
+		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, (r, m) => { }, false);
 		Application.persistentDataPath = dataPath;
 		foreach (var t in timers) PersistentTimeManager.SaveTimeWithDelay(TimeSpan.FromHours(t.hours), t.key);
 		StartGame();

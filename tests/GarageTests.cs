@@ -10,7 +10,7 @@ public class GarageTests : GameTest
 	void StartWith(int coins, int credits)
 	{
 		var save = new SavedProperties { levelNumber = 6, garageSeen = true, rateSeen = true, totalCoins = coins, totalHardCurrency = credits };
-		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, null, false);
+		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, (r, m) => { }, false);
 		StartGame();
 	}
 

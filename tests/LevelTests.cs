@@ -22,7 +22,7 @@ public class LevelTests : GameTest
 	{
 		var save = new SavedProperties { selectedInput = InputOptions.Keyboard };
 		if (edit != null) edit(save);
-		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, null, false);
+		SaveManager.Instance.Save(save, dataPath + "/" + GameStatusTracker.fileName, (r, m) => { }, false);
 		StartGame();
 	}
 
