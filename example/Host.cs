@@ -42,8 +42,12 @@ public static class Host
 		else GarageScene.Build(scene == SceneNames.Garage_Premium.ToString());
 	}
 
-	/// <summary>The player leaves the game: focus goes, as the device reports before closing it.</summary>
-	public static void Quit() { Engine.SetFocus(false); }
+	/// <summary>The player closes the game: focus goes, as the device reports, then the engine destroys the scene's objects.</summary>
+	public static void Quit()
+	{
+		Engine.SetFocus(false);
+		Engine.Reset();
+	}
 
 	/// <summary>Lets the given seconds of game time pass, frame by frame.</summary>
 	public static void Wait(float seconds) { Engine.Run(seconds); }
@@ -78,14 +82,33 @@ public static class Host
 		return true;
 	}
 
-	/// <summary>Holds a button down (or lets it go) without a click, as a finger resting on it.</summary>
+	/// <summary>Rests a finger on a button where it stands on the screen (or lifts it) without a click.</summary>
 	public static bool Hold(string path, bool down)
 	{
 		GameObject target = Find(path);
 		Button button = target == null ? null : target.GetComponent<Button>();
 		if (button == null || !button.IsInteractable()) return false;
-		if (down) { button.OnPointerEnter(new PointerEventData()); button.OnPointerDown(new PointerEventData()); } else { button.OnPointerExit(new PointerEventData()); button.OnPointerClick(new PointerEventData()); }
+		Vector2 at = ScreenPosition(target);
+		if (down)
+		{
+			var finger = new PointerEventData { pointerId = Input.touchCount, position = at };
+			Input.touches.Add(new Touch { fingerId = finger.pointerId, position = at });
+			button.OnPointerEnter(finger);
+			button.OnPointerDown(finger);
+		}
+		else
+		{
+			Input.touches.RemoveAll(t => t.position.Equals(at));
+			button.OnPointerExit(new PointerEventData());
+			button.OnPointerClick(new PointerEventData());
+		}
 		return true;
+	}
+
+	/// <summary>Where an object of the canvases stands on the screen, in pixels.</summary>
+	public static Vector2 ScreenPosition(GameObject target)
+	{
+		return GeneralFunctions.WorldToScreen(target.transform.position, GameObject.Find("CanvasCamera").GetComponent<Camera>());
 	}
 
 	public static GameObject CurrentInterface { get { return GameManager.Instance.AssetsLoader.currentInterface; } }

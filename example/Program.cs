@@ -42,8 +42,7 @@ public static class Program
 	/// <summary>One finger on the screen, DX DY pixels from the named object (as "touch InterfaceSteeringWheel 0 -100").</summary>
 	static void Touch(string[] words)
 	{
-		Vector2 at = GeneralFunctions.WorldToScreen(Host.Find(words[0]).transform.position, GameObject.Find("CanvasCamera").GetComponent<Camera>());
-		at += new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+		Vector2 at = Host.ScreenPosition(Host.Find(words[0])) + new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
 		Input.touches.Clear();
 		Input.touches.Add(new Touch { position = at });
 		Input.mousePosition = at;

@@ -27,10 +27,9 @@ public class InGameMenuTests : GameTest
 		Assert.Null(PopupName);
 	}
 
-	/// <summary>Holds the named buttons with one finger on the screen for the given time.</summary>
+	/// <summary>Holds the named buttons, a finger on each, for the given time.</summary>
 	static void Hold(float seconds, params string[] buttons)
 	{
-		if (Input.touchCount == 0) Input.touches.Add(new Touch());
 		foreach (string b in buttons) Assert.True(Host.Hold(b, true));
 		Host.Wait(seconds);
 		foreach (string b in buttons) Host.Hold(b, false);
@@ -156,9 +155,9 @@ public class InGameMenuTests : GameTest
 		Assert.True(Car.eulerAngles.y > 91);
 
 		Play("WheelLeft");
-		Vector2 center = GeneralFunctions.WorldToScreen(Host.Find("InterfaceSteeringWheel").transform.position, GameObject.Find("CanvasCamera").GetComponent<Camera>());
-		Input.touches.Add(new Touch { position = center + new Vector2(0, 100) });
+		Vector2 center = Host.ScreenPosition(Host.Find("InterfaceSteeringWheel"));
 		Assert.True(Host.Hold("InterfaceSteeringWheel", true));
+		Input.touches[0] = new Touch { position = center + new Vector2(0, 100) };
 		Host.Wait(0.1f);
 		Input.touches[0] = new Touch { position = center + new Vector2(100, 0) };
 		Hold(1.5f, "Accelerate");

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,7 +31,8 @@ public class StartTests : GameTest
 
 		Status.TotalCoins = 1234;
 		Status.AddPlayedLevel("Level_0");
-		Status.SaveGameStatus();
+		Host.Quit();
+		Assert.Contains("\"totalCoins\":1234", File.ReadAllText(Path.Combine(dataPath, GameStatusTracker.fileName)));
 		Host.Start(dataPath);
 		Host.Wait(3);
 

@@ -1,4 +1,4 @@
-// Stand-in for the ad service: no ad is shown; a rewarded video counts as watched on the next frame, and the shows are counted for tests.
+// Stand-in for the ad service: no ad is shown; what it is told goes to the log, a rewarded video counts as watched on the next frame, and the shows are counted for tests.
 using System;
 using UnityEngine.Events;
 
@@ -23,20 +23,21 @@ public class Advertisements
 	public static int InterstitialsShown;
 	public static int RewardedVideosShown;
 
-	public bool Initialized { get; private set; }
 	public bool BannerShown { get; private set; }
-	/// <summary>Where the banner was last shown; null before any ShowBanner.</summary>
-	public Enum ShownBannerPosition { get; private set; }
 
-	public void Initialize() { Initialized = true; }
+	public void Initialize() { }
 
 	public void ShowBanner(Enum position)
 	{
 		BannerShown = true;
-		ShownBannerPosition = position;
+		UnityEngine.Debug.Log("ad: banner shown, " + position);
 	}
 
-	public void HideBanner() { BannerShown = false; }
+	public void HideBanner()
+	{
+		BannerShown = false;
+		UnityEngine.Debug.Log("ad: banner hidden");
+	}
 
 	public bool IsRewardVideoAvailable() { return true; }
 
@@ -47,7 +48,11 @@ public class Advertisements
 		new UnityEngine.GameObject("RewardedVideo").AddComponent<RewardedVideo>().done = completeMethod;
 	}
 
-	public void ShowInterstitial() { InterstitialsShown++; }
+	public void ShowInterstitial()
+	{
+		InterstitialsShown++;
+		UnityEngine.Debug.Log("ad: interstitial shown");
+	}
 
 	class RewardedVideo : UnityEngine.MonoBehaviour
 	{
@@ -55,6 +60,7 @@ public class Advertisements
 
 		void Start()
 		{
+			UnityEngine.Debug.Log("ad: rewarded video watched");
 			if (done != null) done(true);
 			Destroy(gameObject);
 		}

@@ -1,5 +1,6 @@
-// Stand-in for the Facebook SDK: Init calls back at once and app events are kept in a list, nothing is sent.
+// Stand-in for the Facebook SDK: Init calls back at once and app events are written to the log, nothing is sent.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Facebook.Unity
 {
@@ -17,19 +18,8 @@ namespace Facebook.Unity
 		public const string Currency = "Currency";
 	}
 
-	/// <summary>One call kept by FB: name is the event name, "Purchase" for LogPurchase or "ActivateApp".</summary>
-	public class LoggedAppEvent
-	{
-		public string name;
-		public float? valueToSum;
-		public string currency;
-		public Dictionary<string, object> parameters;
-	}
-
 	public static class FB
 	{
-		public static List<LoggedAppEvent> LoggedEvents = new List<LoggedAppEvent>();
-
 		public static bool IsInitialized { get; private set; }
 
 		public static void Init(InitDelegate onInitComplete = null)
@@ -40,17 +30,23 @@ namespace Facebook.Unity
 
 		public static void ActivateApp()
 		{
-			LoggedEvents.Add(new LoggedAppEvent { name = "ActivateApp" });
+			Log("ActivateApp", null, null);
 		}
 
 		public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
 		{
-			LoggedEvents.Add(new LoggedAppEvent { name = logEvent, valueToSum = valueToSum, parameters = parameters });
+			Log(logEvent, valueToSum, parameters);
 		}
 
 		public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
 		{
-			LoggedEvents.Add(new LoggedAppEvent { name = "Purchase", valueToSum = logPurchase, currency = currency, parameters = parameters });
+			Log("Purchase " + currency, logPurchase, parameters);
+		}
+
+		static void Log(string name, float? value, Dictionary<string, object> parameters)
+		{
+			string values = parameters == null ? "" : " " + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value));
+			UnityEngine.Debug.Log("Facebook event: " + name + (value == null ? "" : " " + value) + values);
 		}
 	}
 }

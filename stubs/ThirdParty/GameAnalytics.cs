@@ -1,6 +1,4 @@
-// Stand-in for the GameAnalytics SDK: events are kept in a list, nothing is sent.
-using System.Collections.Generic;
-
+// Stand-in for the GameAnalytics SDK: events are written to the log, nothing is sent.
 namespace GameAnalyticsSDK
 {
 	/// <summary>Same order as the game's LevelStatus, which is cast to it.</summary>
@@ -13,23 +11,25 @@ namespace GameAnalyticsSDK
 
 	public static class GameAnalytics
 	{
-		/// <summary>Every event sent, e.g. "Design:Shop:Succes" or "Progression:Start:Level1".</summary>
-		public static List<string> Events = new List<string>();
-
 		public static void NewDesignEvent(string eventName)
 		{
-			Events.Add("Design:" + eventName);
+			Log("Design:" + eventName);
 		}
 
 		public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01)
 		{
-			Events.Add("Progression:" + progressionStatus + ":" + progression01);
+			Log("Progression:" + progressionStatus + ":" + progression01);
 		}
 
-		/// <summary>Kept as "Business:currency:amount:itemType:itemId:cartType"; receipt and signature are dropped.</summary>
+		/// <summary>Logged as "Business:currency:amount:itemType:itemId:cartType"; receipt and signature are dropped.</summary>
 		public static void NewBusinessEventGooglePlay(string currency, int amount, string itemType, string itemId, string cartType, string receipt, string signature)
 		{
-			Events.Add("Business:" + currency + ":" + amount + ":" + itemType + ":" + itemId + ":" + cartType);
+			Log("Business:" + currency + ":" + amount + ":" + itemType + ":" + itemId + ":" + cartType);
+		}
+
+		static void Log(string analyticsEvent)
+		{
+			UnityEngine.Debug.Log("GameAnalytics event: " + analyticsEvent);
 		}
 	}
 }

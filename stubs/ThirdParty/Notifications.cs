@@ -1,4 +1,4 @@
-// Stand-in for the Area730 Android local notifications plug-in: scheduled notifications are kept in a list, nothing is shown.
+// Stand-in for the Area730 Android local notifications plug-in: scheduled notifications are kept in a list and written to the log, nothing is shown.
 using System;
 using System.Collections.Generic;
 
@@ -44,11 +44,13 @@ namespace Area730.Notifications
 		{
 			Scheduled.RemoveAll(n => n.id == notification.id);
 			Scheduled.Add(notification);
+			UnityEngine.Debug.Log("notification " + notification.id + " scheduled in " + notification.delay + ": " + notification.title + " - " + notification.body);
 		}
 
 		public static void cancelAll()
 		{
 			Scheduled.Clear();
+			UnityEngine.Debug.Log("notifications cancelled");
 		}
 	}
 }
