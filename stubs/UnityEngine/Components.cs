@@ -129,11 +129,6 @@ namespace UnityEngine.EventSystems
 		public int pointerId;
 		public Vector2 position;
 	}
-
-	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -142,7 +137,6 @@ namespace UnityEngine.UI
 
 	public class Graphic : Behaviour
 	{
-		public Color color = Color.white;
 	}
 
 	public class Text : Graphic
@@ -173,7 +167,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler
+	public class Button : Selectable
 	{
 		public virtual void OnPointerClick(PointerEventData eventData) { }
 		public virtual void OnPointerDown(PointerEventData eventData) { }
@@ -184,7 +178,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{

@@ -276,8 +276,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 
@@ -286,13 +284,12 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+			time = deltaTime = unscaledDeltaTime = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -16,7 +16,6 @@ namespace UnityEngine
 		Transform transformValue;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -69,7 +68,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var found = new List<T>();
@@ -82,8 +80,6 @@ namespace UnityEngine
 			found.AddRange(go.components.OfType<T>());
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, found, includeInactive);
 		}
-
-		public bool CompareTag(string value) { return tag == value; }
 
 		/// <summary>Calls the named method on every behaviour of this object that has it.</summary>
 		public void SendMessage(string methodName, object value = null)
@@ -113,13 +109,10 @@ namespace UnityEngine
 		public GameObject gameObject { get { return gameObjectValue; } }
 		public Transform transform { get { return gameObjectValue.transform; } }
 		public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
-		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string value) { return gameObjectValue.CompareTag(value); }
 		public void SendMessage(string methodName, object value = null) { gameObjectValue.SendMessage(methodName, value); }
 	}
 

@@ -58,7 +58,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Reads a view: {"name", "active", "layer", "tag", "position", "rotation" (euler), "scale", "components": [{"type", "enabled", field: value...}], "children": [...]}.
+	/// Reads a view: {"name", "active", "layer", "position", "rotation" (euler), "scale", "components": [{"type", "enabled", field: value...}], "children": [...]}.
 	/// A field that holds an object names a path below the view's root ("" is the root) or, after "res:", a Resources path.
 	/// </summary>
 	internal static class Prefab
@@ -79,7 +79,6 @@ namespace UnityEngine
 			var go = new GameObject((string)json["name"] ?? "GameObject", false);
 			if (parent != null) go.transform.SetParent(parent, false);
 			if (json["active"] != null) go.SetActive((bool)json["active"]);
-			if (json["tag"] != null) go.tag = (string)json["tag"];
 			JsonNode layer = json["layer"];
 			if (layer != null) go.layer = layer.GetValueKind() == System.Text.Json.JsonValueKind.String ? LayerMask.NameToLayer((string)layer) : (int)layer;
 			if (json["position"] != null) go.transform.localPosition = (Vector3)Serializer.Read(json["position"], typeof(Vector3), null);
@@ -138,7 +137,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			var go = new GameObject(source.name, false) { layer = source.layer, tag = source.tag };
+			var go = new GameObject(source.name, false) { layer = source.layer };
 			go.SetActive(source.activeSelf);
 			map[source] = go;
 			map[source.transform] = go.transform;

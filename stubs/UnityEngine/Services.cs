@@ -19,7 +19,7 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, OSXPlayer }
 
 	public static class Application
 	{
@@ -81,14 +81,12 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { None, UpArrow, DownArrow, LeftArrow, RightArrow, LeftControl }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public TouchPhase phase;
 	}
 
 	/// <summary>The player's input; the host sets it, as the device would.</summary>
