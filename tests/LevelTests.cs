@@ -187,7 +187,7 @@ public class LevelTests : GameTest
 	public void TheTrailerLevelEndsOnlyWithTheTrailerOnTheSpot()
 	{
 		Play("Level_3", s => { s.levelNumber = 4; s.playedLevels.AddRange(new[] { "Level_0", "Level_1", "Level_2" }); s.availableCarType[1] = CarUpgrades.Upgrade1; s.availableCategories[1] = true; });
-		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<CarController>().Length);
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType(typeof(CarController)).Length);
 		Hold(10, () => PopupName != null, KeyCode.UpArrow);
 		Assert.Equal("LevelCompletePopup", PopupName);
 		// The spot's floor runs from x -114 to -102; the tug's body ends 2 ahead of it, the trailer's 7 behind.
