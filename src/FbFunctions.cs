@@ -3,8 +3,8 @@ using UnityEngine;
 using Facebook.Unity;
 
 /// <summary>
-/// Passes app activation and analytics events on to the Facebook SDK. Events sent before the SDK
-/// is initialized are dropped; ActivateApp starts the initialization.
+/// Passes app activation and analytics events on to the Facebook SDK. GameManager calls
+/// ActivateApp at start, which initializes the SDK before any event is sent.
 /// </summary>
 public class FbFunctions : MonoBehaviour {
 
@@ -37,9 +37,6 @@ public class FbFunctions : MonoBehaviour {
 	/// </summary>
 	public void LogPurchase(string storeID, int price, string currency)
 	{
-		if(!FB.IsInitialized) {
-			return;
-		}
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters[AppEventParameterName.ContentID] = storeID;
 		parameters[AppEventParameterName.Currency] = currency;
@@ -66,9 +63,6 @@ public class FbFunctions : MonoBehaviour {
 
 	void LogEvent(string eventName, Dictionary<string, object> parameters)
 	{
-		if(!FB.IsInitialized) {
-			return;
-		}
 		FB.LogAppEvent(eventName, (float?)null, parameters);
 	}
 }
