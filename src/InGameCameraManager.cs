@@ -113,12 +113,17 @@ public class InGameCameraManager : MonoBehaviour {
 
 		if (initialized && cameraButtonPressed) {
 
-			// A touchId of -1 means mouse input. A touch drag is scaled by screen width, so a
-			// full-width drag gives 200.
+			// A touchId of -1 means mouse input. The drag of the finger that pressed Rotate is
+			// scaled by screen width, so a full-width drag gives 200.
 			if (touchId == -1) {
 				deltaX = Input.GetAxis ("Mouse X");
 			} else {
-				deltaX = Input.GetTouch (0).deltaPosition.x * 200f / Screen.width;
+				deltaX = 0;
+				for (int i = 0; i < Input.touchCount; i++) {
+					if (Input.GetTouch (i).fingerId == touchId) {
+						deltaX = Input.GetTouch (i).deltaPosition.x * 200f / Screen.width;
+					}
+				}
 			}
 			// Height is clamped to the range minHeight to maxHeight, 1 to 10.
 			cameraProperties.height += deltaY * heightSpeed;

@@ -118,6 +118,14 @@ public class InGameMenuTests : GameTest
 
 		Assert.True(Host.Click("HornButton"));
 		Assert.Contains(GameManager.Instance.SoundLoader.GetComponents<AudioSource>(), s => s.clip.name == "Horn" && s.isPlaying);
+
+		// With a finger resting on the horn, a second finger drags Rotate: the camera turns with it.
+		Vector3 before = main.transform.position;
+		Assert.True(Host.Hold("HornButton", true));
+		Assert.True(Host.Hold("Rotate", true));
+		Input.touches[1] = new Touch { fingerId = 1, position = Input.touches[1].position, deltaPosition = new Vector2(20, 0) };
+		Host.Wait(1);
+		Assert.NotEqual(before, main.transform.position);
 	}
 
 	[Fact]
