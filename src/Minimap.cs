@@ -64,7 +64,7 @@ public class Minimap : MonoBehaviour
         initialXPoz = graphics.transform.position.x;
         SetParkingPosition(_parking);
         graphics.transform.position = new Vector3(
-            -player.transform.position.x * moveFactor,
+            initialXPoz - player.transform.position.x * moveFactor,
             initialYPoz - player.transform.position.z * moveFactor,
             graphics.transform.position.z);
 
@@ -102,7 +102,7 @@ public class Minimap : MonoBehaviour
             graphics.transform.position.z);
 
         mapParkingPosition = new Vector3(
-            _parking.transform.position.x * moveFactor,
+            initialXPoz + _parking.transform.position.x * moveFactor,
             initialYPoz + _parking.transform.position.z * moveFactor,
             parking.transform.position.z);
 
@@ -128,9 +128,9 @@ public class Minimap : MonoBehaviour
 
             newPoz = new Vector2(player.transform.position.x, player.transform.position.z);
             deltaPoz = Vector2.Distance(oldPoz, newPoz) * moveFactor;
-            // Only the distance moved is used, so the map scrolls along its own vertical axis,
-            // with direction giving the sign for reversing.
-            graphics.transform.Translate(new Vector3(0f, -deltaPoz * direction, 0f));
+            // Only the distance moved is used: the map is turned so the heading points up, so it
+            // scrolls down the screen, with direction giving the sign for reversing.
+            graphics.transform.Translate(new Vector3(0f, -deltaPoz * direction, 0f), Space.World);
             oldPoz = newPoz;
 
             newAngle = -player.transform.localEulerAngles.y;

@@ -69,6 +69,9 @@ public class LevelTests : GameTest
 		Play();
 		Hold(1.5f, () => false, KeyCode.UpArrow);
 		Assert.True(Car.transform.position.x > 416 && Car.GetCarVelocity() > 2);
+		// The minimap turns the heading (east) up: the parking straight ahead stays straight above the player's marker.
+		Minimap map = Host.Find("Minimap").GetComponent<Minimap>();
+		Assert.InRange(map.parking.position.x - map.mapPlayer.position.x, -0.05f, 0.05f);
 		Hold(0.5f, () => false, KeyCode.DownArrow);
 		Assert.Equal(0, Car.GetCarVelocity());
 		float x = Car.transform.position.x;

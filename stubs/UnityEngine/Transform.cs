@@ -81,8 +81,8 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string path) { return Find(path); }
 
-		/// <summary>Moves along the object's own axes.</summary>
-		public void Translate(Vector3 translation) { position += rotation * translation; }
+		/// <summary>Moves along the object's own axes, or the world's.</summary>
+		public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? rotation * translation : translation; }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -95,6 +95,8 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
 		}
 	}
+
+	public enum Space { World, Self }
 
 	public class RectTransform : Transform
 	{
