@@ -88,7 +88,7 @@ public class InGameInterface : GenericInterfaceController {
 
 	void HandleonLifeChangeEvent (float life, float _shield)
 	{
-		Debug.Log ("IN GAME VALUE " + life + " shield " + shield);
+		Debug.Log ("IN GAME VALUE " + life + " shield " + _shield);
 		// While the shield is up, only the shield bar is updated and the life text is blanked;
 		// life shows again once the shield reaches zero.
 		if (_shield <= 0) {
@@ -99,6 +99,7 @@ public class InGameInterface : GenericInterfaceController {
 			// Truncates instead of rounding, for example 0.996 gives "99 %".
 			lifeText.text = (int)(life *100 ) + " %";
 		} else {
+			shield.SetActive (true);
 			shieldFill.fillAmount = _shield;
 			lifeText.text = string.Empty;
 		}

@@ -118,6 +118,10 @@ public class LevelTests : GameTest
 		Assert.Null(PopupName);
 		Assert.Equal(50, Car.GetLife());
 		Assert.False(LevelManager.Instance.LevelIsEnded());
+		// A vehicle that still has a shield (a trailer has its own) brings the hidden shield bar back.
+		Assert.Null(Host.Find("InGameInterface/Shield"));
+		InGameInterface.TriggerLifeChangeEvent(0.5f, 0.5f);
+		Assert.NotNull(Host.Find("InGameInterface/Shield"));
 	}
 
 	[Fact]
