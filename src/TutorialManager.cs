@@ -249,6 +249,12 @@ public class TutorialManager : MonoBehaviour
         GameObject originalObj = GameObject.Find(name);
         if (originalObj)
         {
+            // A tutorial shown again replaces the overlay still on screen and its handler.
+            if (interfaceAnimation)
+            {
+                Destroy(interfaceAnimation);
+            }
+            onInterfaceTutorialDone -= DestroyInterfaceAnimation;
 
             // The TutorialBg prefab needs an Image component; it is read when showBg is false.
             interfaceAnimation = Instantiate(Resources.Load<GameObject>("Loading/TutorialBg"));

@@ -173,6 +173,10 @@ public class EconomyTests : GameTest
 		Open("LevelButton");
 		Assert.Null(Host.Find("Level0_MapInterface"));
 		Assert.NotNull(Host.Find("Level0SecondClick_MapInterface/PlayButton"));
+		// Selecting the level again shows the hint again, once: Play takes it away.
+		Open("LevelButton");
+		Assert.True(Host.Click("PlayButton"));
+		Assert.Null(Host.Find("Level0SecondClick_MapInterface"));
 		StartGame();
 		Assert.Null(Host.Find("Level0_MapInterface"));
 	}
