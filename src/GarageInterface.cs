@@ -506,13 +506,13 @@ public class GarageInterface : GenericInterfaceController {
 		}
     }
 	/// <summary>
-	/// The input is in hours. Exactly 24 shows "24:00:00"; any other day count drops the days, so
-	/// 30 hours shows "06:00:00".
+	/// The input is in hours. From a day up, the hours count the days too, so 30 hours shows
+	/// "30:00:00".
 	/// </summary>
 	string DeliveringTime(int _deliveryTime){
 		TimeSpan gameTimer = new TimeSpan (_deliveryTime, 0,0);
-		if (gameTimer.Days == 1) {
-			return string.Format ("{0:D2}:{1:D2}:{2:D2}", "24",Mathf.Abs( gameTimer.Minutes),Mathf.Abs( gameTimer.Seconds));
+		if (gameTimer.Days >= 1) {
+			return string.Format ("{0:D2}:{1:D2}:{2:D2}", (int)gameTimer.TotalHours,Mathf.Abs( gameTimer.Minutes),Mathf.Abs( gameTimer.Seconds));
 		} else {
 			return string.Format ("{0:D2}:{1:D2}:{2:D2}", Mathf.Abs( gameTimer.Hours),Mathf.Abs( gameTimer.Minutes),Mathf.Abs( gameTimer.Seconds));
 		

@@ -158,7 +158,7 @@ public class TimeDeliveryManager : MonoBehaviour
             difference = difference.Subtract(new TimeSpan(hoursForDelivery, 0, 0));
         }
         
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", Mathf.Abs(difference.Hours), Mathf.Abs(difference.Minutes), Mathf.Abs(difference.Seconds));
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", Mathf.Abs((int)difference.TotalHours), Mathf.Abs(difference.Minutes), Mathf.Abs(difference.Seconds));
        
     }
 
