@@ -256,9 +256,9 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
             currentPopup.name = popupName.ToString();
             currentPopup.GetComponent<CanvasGroup> ().interactable = false;
         }
-        // Reports the replaced popup's name in the switch case, since the new one is created later
-        // in the close callback.
-        TriggerPopupWasOpenedEvent (currentPopup.name);
+        // Reports the name of the popup being opened; in the switch case it is created later, in
+        // the close callback.
+        TriggerPopupWasOpenedEvent (popupName);
     }
 
     public void RemoveParentPopup(string name)
