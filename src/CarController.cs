@@ -456,7 +456,7 @@ public class CarController : MonoBehaviour
             } else {
                 GearShiftSound();
             }
-        } else if (GetCarVelocity() < changeGearVelocity[currentGear] - previousGearOffset && acc <= 0 && currentGear > 1) {
+        } else if (GetCarVelocity() < changeGearVelocity[currentGear] - previousGearOffset && acc <= 0 && currentGear > 0) {
             currentGear--;
             if (currentGear < 0) {
                 currentGear = 0;
