@@ -300,11 +300,11 @@ public class GameStatusTracker
     }
 
     /// <summary>
-    /// Has no fallback for a short list and does not set saveRequested; the return value is always
-    /// true.
+    /// Has no fallback for a short list; the return value is always true.
     /// </summary>
     public bool UpdateAvailableCategories(CarCategories category)
     {
+        saveRequested = true;
         return userSavedProperties.availableCategories[(int)category] = true;
     }
 
