@@ -34,10 +34,10 @@ public class HUDFPS : MonoBehaviour
 	void Update()
 	{
 
-		timeleft -= Time.deltaTime;
+		timeleft -= Time.unscaledDeltaTime;
 		// Adds this frame's rate; timeScale scales it, so the readout shows 0 while the game is
 		// paused.
-		accum += Time.timeScale/Time.deltaTime;
+		accum += Time.timeScale/Time.unscaledDeltaTime;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval
