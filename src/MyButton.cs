@@ -27,14 +27,17 @@ public class MyButton : Button {
     {
         base.OnPointerEnter(eventData);
         
-        // pointerId is used as a touch index here. Any out-of-range error is swallowed, so no
-        // hover event is sent in that case.
+        // The touch is the one whose finger id is the pointerId; with none, no hover event is sent.
         if(Input.touchCount > 0)
         try
         {
-            Touch t = Input.GetTouch(eventData.pointerId);
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                Touch t = Input.GetTouch(i);
+                if (t.fingerId != eventData.pointerId) continue;
                 Debug.Log(eventData.pointerId + " " + t.fingerId);
-            UserInputManager.TriggerButtonHoverEvent(this.gameObject, t.fingerId);
+                UserInputManager.TriggerButtonHoverEvent(this.gameObject, t.fingerId);
+            }
         }
         catch { }
     }
