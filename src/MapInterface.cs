@@ -448,10 +448,12 @@ public class MapInterface : GenericInterfaceController {
     void VideoRewardWasSeen(bool complete) {
         if (changeFx) {
             GameManager.Instance.SoundLoader.ChangeFxState();
+            changeFx = false;
         }
 
         if (changeMusic) {
             GameManager.Instance.SoundLoader.ChangeMusicState();
+            changeMusic = false;
         }
 
         // Only a completed video grants the reduced-damage reward and starts the level; a skipped

@@ -120,9 +120,11 @@ public class ShopHardCurrencyPopup : GenericPopup {
 	private void VideoRewardWasSeen(bool complete){
 		if (changeFx) {
 			GameManager.Instance.SoundLoader.ChangeFxState ();
+			changeFx = false;
 		}
 		if (changeMusic) {
 			GameManager.Instance.SoundLoader.ChangeMusicState ();
+			changeMusic = false;
 		}
 		if (complete) {
 			GameStatus.TotalHardCurrency += rewardPrize;
