@@ -82,7 +82,7 @@ public class CarController : MonoBehaviour
 
     protected SoundLoaderManager SoundLoader {
         get {
-            if (soundLoader == null) soundLoader = Singleton<GameManager>.Instance.SoundLoader;
+            if (soundLoader == null) soundLoader = GameManager.Instance.SoundLoader;
             return soundLoader;
         }
     }
@@ -107,7 +107,7 @@ public class CarController : MonoBehaviour
         initialLife = life;
         initialShield = shield;
 
-        if (!Singleton<GameManager>.Instance.VideoRewardManager.GetVideoRewardForLessDamageWasSeen()) {
+        if (!GameManager.Instance.VideoRewardManager.GetVideoRewardForLessDamageWasSeen()) {
             shield = 0;
         }
 
@@ -346,7 +346,7 @@ public class CarController : MonoBehaviour
             // above 5.
             if (carRigidBody.velocity.magnitude < 0.5f && allowAirPressure) {
                 allowAirPressure = false;
-                Singleton<GameManager>.Instance.SoundLoader.AddFxSound(engine.airPressureSound.sound, false);
+                GameManager.Instance.SoundLoader.AddFxSound(engine.airPressureSound.sound, false);
             }
         }
     }
@@ -354,28 +354,28 @@ public class CarController : MonoBehaviour
     private void HitSound ()
     {
         if (SoundLoader.GetFxStatus() && engine.impactSound.willPlay) {
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(engine.impactSound.sound, false);
+            GameManager.Instance.SoundLoader.AddFxSound(engine.impactSound.sound, false);
         }
     }
 
     private void GearShiftSound ()
     {
         if (SoundLoader.GetFxStatus() && engine.gearShiftSound.willPlay) {
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(engine.gearShiftSound.sound, false);
+            GameManager.Instance.SoundLoader.AddFxSound(engine.gearShiftSound.sound, false);
         }
     }
 
     private void HornSound ()
     {
         if (SoundLoader.GetFxStatus() && engine.hornSound.willPlay) {
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(engine.hornSound.sound, false);
+            GameManager.Instance.SoundLoader.AddFxSound(engine.hornSound.sound, false);
         }
     }
 
     private void EngineStartSound ()
     {
         if (SoundLoader.GetFxStatus() && engine.startEngineSound.willPlay) {
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(engine.startEngineSound.sound, false);
+            GameManager.Instance.SoundLoader.AddFxSound(engine.startEngineSound.sound, false);
         }
 
         Invoke("EngineLoopSoundStart", 1f);
@@ -529,7 +529,7 @@ public class CarController : MonoBehaviour
         // StopSpecialSounds may throw during teardown, for example when the GameManager is already
         // gone; the exception is swallowed so destruction continues.
         try {
-            Singleton<GameManager>.Instance.SoundLoader.StopSpecialSounds();
+            GameManager.Instance.SoundLoader.StopSpecialSounds();
         } catch { }
     }
 

@@ -36,7 +36,7 @@ public class DailyRewardManager : MonoBehaviour {
 	GameStatusTracker GameStatus {
 		get {
 			if (gameStatus == null) {
-				gameStatus = Singleton<GameManager>.Instance.GameStatus;
+				gameStatus = GameManager.Instance.GameStatus;
 			}
 
 			return gameStatus;

@@ -63,7 +63,7 @@ public class DayButtonScript : MonoBehaviour {
 	}
 	void UpdateTime()
 	{
-		dayNumber.text = Singleton<GameManager>.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay ();
+		dayNumber.text = GameManager.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay ();
 	}
 	/// <summary>
 	/// Stops the repeating UpdateTime once the button is gone.

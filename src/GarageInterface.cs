@@ -121,18 +121,18 @@ public class GarageInterface : GenericInterfaceController {
 		if (GameStatus.CurrentDay < GameStatus.ConsecutiveDays) {
 			rewardText.text = "OPEN";
 		} else {
-			rewardText.text = Singleton<GameManager>.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay ();
+			rewardText.text = GameManager.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay ();
 		}
 
 
 		if (GameStatus.UnlimitedRefill) {
 			availableFuelText.gameObject.SetActive (false);
 			maxFuelText.gameObject.SetActive (true);
-			maxFuelText.text =  Singleton<GameManager>.Instance.EnergyManagerRef.GetReverseTimeUnlimited ();
+			maxFuelText.text =  GameManager.Instance.EnergyManagerRef.GetReverseTimeUnlimited ();
 		} else if (GameStatus.Energy == 0) {
 			availableFuelText.gameObject.SetActive (false);
 			maxFuelText.gameObject.SetActive (true);
-			maxFuelText.text =  Singleton<GameManager>.Instance.EnergyManagerRef.GetReverseTimeToNextEnergy ();
+			maxFuelText.text =  GameManager.Instance.EnergyManagerRef.GetReverseTimeToNextEnergy ();
 		} else {
 			availableFuelText.gameObject.SetActive (true);
 			maxFuelText.gameObject.SetActive (true);
@@ -202,18 +202,18 @@ public class GarageInterface : GenericInterfaceController {
         // hint appears on the next enable.
         if (tutorial == 1)
         {
-            Singleton<GameManager>.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.MapButton_GarageInterface);
+            GameManager.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.MapButton_GarageInterface);
             tutorial++;
         }
         if (tutorial == 0)
         {
-             Singleton<GameManager>.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.BuyTier0_GarageInterface);
+             GameManager.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.BuyTier0_GarageInterface);
             tutorial++;
         }
 
        
 
-       Singleton<GameManager>.Instance.TutorialManagerRef.ShowInterfaceTutorial (gameObject.name, true);
+       GameManager.Instance.TutorialManagerRef.ShowInterfaceTutorial (gameObject.name, true);
 
 
         
@@ -326,7 +326,7 @@ public class GarageInterface : GenericInterfaceController {
 			}
 		}
 		if (button.name == "MoreGames") {
-			Singleton<GameManager>.Instance.Analytics.NewDesignEvent ("MoreGames:Garage");
+			GameManager.Instance.Analytics.NewDesignEvent ("MoreGames:Garage");
 			Application.OpenURL ("https://play.google.com/store/apps/dev?id=0000000000000000000");
 		}
 
@@ -488,7 +488,7 @@ public class GarageInterface : GenericInterfaceController {
 
 
 				// Presumably prompts the clock event that fills in the time and the skip price.
-				Singleton<GameManager>.Instance.TimeDeliveryManager.GetRemainingDeliveryTime ((CarCategories)currentCategory,(CarUpgrades)(currentCar + 1));
+				GameManager.Instance.TimeDeliveryManager.GetRemainingDeliveryTime ((CarCategories)currentCategory,(CarUpgrades)(currentCar + 1));
 				carDisplayInfo.deliveryText.gameObject.SetActive (true);
 
 			} else {

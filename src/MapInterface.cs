@@ -419,7 +419,7 @@ public class MapInterface : GenericInterfaceController {
         }
 
         if (button.name == "MoreGames") {
-            Singleton<GameManager>.Instance.Analytics.NewDesignEvent("MoreGames:Map");
+            GameManager.Instance.Analytics.NewDesignEvent("MoreGames:Map");
             Application.OpenURL("https://store.example/apps/dev?id=developer");
         }
     }
@@ -535,11 +535,11 @@ public class MapInterface : GenericInterfaceController {
             // a non-numeric part leaves result at 0.
             int.TryParse(targetLevel.Split('_')[1], out result);
             Debug.Log(result);
-            Singleton<GameManager>.Instance.GameStatus.CurrentLevel = result;
+            GameManager.Instance.GameStatus.CurrentLevel = result;
             // Only from level 3 on can an interstitial run before the level, and loadSceneLater
             // lets PopupWasClosed also load the level when a popup closes; earlier levels load
             // straight after the one-second delay.
-            if (Singleton<GameManager>.Instance.GameStatus.LevelNumber >= 3) {
+            if (GameManager.Instance.GameStatus.LevelNumber >= 3) {
 
                 loadSceneLater = true;
                 // show fuel float txt
@@ -556,32 +556,32 @@ public class MapInterface : GenericInterfaceController {
                 Invoke("ReallyPlay", 1f);
             }
 
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(SoundNames.ButtonPlay);
+            GameManager.Instance.SoundLoader.AddFxSound(SoundNames.ButtonPlay);
         } else {
-            Singleton<GameManager>.Instance.SoundLoader.AddFxSound(SoundNames.ButtonLocked);
-            Singleton<GameManager>.Instance.AssetsLoader.Load(GUIInterfaceNames.GarageInterface.ToString(), LoadingType.Interface, LoadingDirection.TopToBottom, true);
+            GameManager.Instance.SoundLoader.AddFxSound(SoundNames.ButtonLocked);
+            GameManager.Instance.AssetsLoader.Load(GUIInterfaceNames.GarageInterface.ToString(), LoadingType.Interface, LoadingDirection.TopToBottom, true);
         }
     }
 
     void LoadInterstitial() {
         // A completed rewarded video sets this flag, so the player who watched it is not also
         // shown an interstitial.
-        if (!Singleton<GameManager>.Instance.VideoRewardManager.GetVideoRewardForLessDamageWasSeen()) {
+        if (!GameManager.Instance.VideoRewardManager.GetVideoRewardForLessDamageWasSeen()) {
             Advertisements.Instance.ShowInterstitial();
-            Singleton<GameManager>.Instance.CountdownManager.RestartCounterForInterstitial();
+            GameManager.Instance.CountdownManager.RestartCounterForInterstitial();
         }
         ReallyPlay();
     }
 
     void ReallyPlay() {
-        Singleton<GameManager>.Instance.AssetsLoader.Load(SceneNames.InGame.ToString(), GUIInterfaceNames.InGameInterface.ToString(), LoadingDirection.TopToBottom, true);
+        GameManager.Instance.AssetsLoader.Load(SceneNames.InGame.ToString(), GUIInterfaceNames.InGameInterface.ToString(), LoadingDirection.TopToBottom, true);
     }
 
     bool loadSceneLater;
     public override void PopupWasClosed(string name) {
         base.PopupWasClosed(name);
         if (loadSceneLater) {
-            Singleton<GameManager>.Instance.AssetsLoader.Load(SceneNames.InGame.ToString(), GUIInterfaceNames.InGameInterface.ToString(), LoadingDirection.TopToBottom, true);
+            GameManager.Instance.AssetsLoader.Load(SceneNames.InGame.ToString(), GUIInterfaceNames.InGameInterface.ToString(), LoadingDirection.TopToBottom, true);
         }
     }
 

@@ -13,9 +13,9 @@ public class Singleton<T> : MonoBehaviour where T :  MonoBehaviour{
 			// Unity's null check also catches destroyed objects, so the scene is searched again
 			// after the cached instance is destroyed.
 			if(instance == null){
-				instance = ((T) FindObjectOfType (typeof(T)));
+				instance = (T) FindObjectOfType (typeof(T));
 				if(instance == null){
-					Debug.LogWarning(("An instance of "+ typeof(T) + " is needed in the scene, but there is none."));
+					Debug.LogWarning("An instance of "+ typeof(T) + " is needed in the scene, but there is none.");
 				}
 			}
 
@@ -27,7 +27,7 @@ public class Singleton<T> : MonoBehaviour where T :  MonoBehaviour{
 	/// it.
 	/// </summary>
 	public virtual void Awake(){
-		if (Singleton<T>.Instance != null && Singleton<T>.Instance != this) {
+		if (Instance != null && Instance != this) {
 
 			DestroyImmediate(gameObject);
 		}

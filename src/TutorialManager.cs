@@ -31,7 +31,7 @@ public class TutorialManager : MonoBehaviour
         {
             if (gameStatus == null)
             {
-                gameStatus = Singleton<GameManager>.Instance.GameStatus;
+                gameStatus = GameManager.Instance.GameStatus;
             }
             return gameStatus;
         }
