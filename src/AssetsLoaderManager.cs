@@ -208,7 +208,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
         // history updated; otherwise a popup opens with no parent.
         if (parent) {
             currentPopup = Instantiate (Resources.Load ("Popups/" + popupName)) as GameObject;
-            currentPopup.name = popupName.ToString();
+            currentPopup.name = popupName;
             currentPopup.transform.SetParent (PopupCanvas, false);
             currentPopup.GetComponent<Animator> ().enabled = false;
             // Placed 1000 units above the canvas with animator and input off; the popup's own code
@@ -253,7 +253,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
             currentPopup.GetComponent<Animator> ().enabled = false;
             currentPopup.transform.localPosition = new Vector3 (0, 1000, 0);
             currentPopup.transform.localRotation = Quaternion.identity;
-            currentPopup.name = popupName.ToString();
+            currentPopup.name = popupName;
             currentPopup.GetComponent<CanvasGroup> ().interactable = false;
         }
         // Reports the name of the popup being opened; in the switch case it is created later, in
@@ -276,7 +276,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
         // instead of leaving nothing shown.
         try {
             currentPopup = Instantiate (Resources.Load ("Popups/" + popupName)) as GameObject;
-            currentPopup.name = popupName.ToString();
+            currentPopup.name = popupName;
             currentPopup.transform.SetParent (PopupCanvas, false);
             currentPopup.GetComponent<Animator> ().enabled = false;
             currentPopup.transform.localPosition = new Vector3 (0, 1000, 0);

@@ -282,27 +282,27 @@ public class LevelManager : MonoBehaviour
         levelProperties = data;
         // The prefab path is the category followed by the numeric upgrade value, so a resource
         // must exist for every category and upgrade pair the level can ask for.
-        carController = ((GameObject)Instantiate(
+        carController = Instantiate(
             Resources.Load<GameObject>("Cars/" + levelProperties.requiredCategory + ((int)levelProperties.requiredUpgrade).ToString()), 
             levelProperties.startPosition.position, 
-            Quaternion.Euler(levelProperties.startPosition.rotation))).GetComponent<CarController>();
+            Quaternion.Euler(levelProperties.startPosition.rotation)).GetComponent<CarController>();
         carController.InitializeCar(false);
 
         // The trailer spawns at the same start pose as the car and is then tied to it by a joint.
         if (levelProperties.requiredTrailer != Trailers.None)
         {
             useTrailer = true;
-            trailerController = ((GameObject)Instantiate(
+            trailerController = Instantiate(
                 Resources.Load<GameObject>("Cars/" + levelProperties.requiredTrailer.ToString()),
                 levelProperties.startPosition.position,
-                Quaternion.Euler(levelProperties.startPosition.rotation))).GetComponent<CarController>();
+                Quaternion.Euler(levelProperties.startPosition.rotation)).GetComponent<CarController>();
             trailerController.InitializeCar (true);
             ConnectTrailer ();
         }
         for (int i = 0; i < levelProperties.others.Count; i++)
         {
-            GameObject go = ((GameObject)Instantiate(
-                Resources.Load<GameObject>("RoadBlocks/" + levelProperties.others[i].type)));
+            GameObject go = Instantiate(
+                Resources.Load<GameObject>("RoadBlocks/" + levelProperties.others[i].type));
             go.name = "RoadBlock_" + i;
             go.transform.SetProperties(levelProperties.others[i].position);
         }

@@ -74,7 +74,7 @@ public class LoadingAnimationManager : MonoBehaviour {
 			interfaceToDestroy = _interfaceToDestroy;
 			interfaceAnimator = interfaceToDestroy.GetComponent<Animator>();
 			interfaceAnimator.SetTrigger("Hide");
-			AnimatorManager.onDoneAnimation += new AnimatorManager.DoneAnimation(ContinueAnimation);
+			AnimatorManager.onDoneAnimation += ContinueAnimation;
 		} else {
 			graphicForLoad = loadingPrefabName;
 			LoadPrefab(graphicForLoad, direction);
@@ -84,7 +84,7 @@ public class LoadingAnimationManager : MonoBehaviour {
 	void ContinueAnimation(AnimatorStateInfo stateinfo) {
 		if (stateinfo.IsName("HideAnimation")) {
 			MakePositiveTransition ();
-			AnimatorManager.onDoneAnimation -= new AnimatorManager.DoneAnimation(ContinueAnimation);
+			AnimatorManager.onDoneAnimation -= ContinueAnimation;
 		}
 	}
 

@@ -123,8 +123,8 @@ public class MapInterface : GenericInterfaceController {
     }
 
     void UpdateMoneyText() {
-        moneyText.text = GameStatus.TotalCoins.ToString().ToString();
-        hardCurrencyText.text = GameStatus.TotalHardCurrency.ToString().ToString();
+        moneyText.text = GameStatus.TotalCoins.ToString();
+        hardCurrencyText.text = GameStatus.TotalHardCurrency.ToString();
 
         //Daily Reward and Fuel
         if (GameStatus.CurrentDay < GameStatus.ConsecutiveDays) {
@@ -133,7 +133,7 @@ public class MapInterface : GenericInterfaceController {
                 GameManager.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.DailyRewardButton_MapInterface);
             }
         } else {
-            rewardText.text = GameManager.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay().ToString();
+            rewardText.text = GameManager.Instance.DailyRewardManagerRef.GetReverseTimeToNextDay();
         }
 
         if (GameStatus.UnlimitedRefill) {
@@ -146,7 +146,7 @@ public class MapInterface : GenericInterfaceController {
             if (GameStatus.Energy == 0) {
                 availableFuelText.gameObject.SetActive(false);
                 maxFuelText.gameObject.SetActive(true);
-                maxFuelText.text = GameManager.Instance.EnergyManagerRef.GetReverseTimeToNextEnergy().ToString();
+                maxFuelText.text = GameManager.Instance.EnergyManagerRef.GetReverseTimeToNextEnergy();
             } else {
                 availableFuelText.gameObject.SetActive(true);
                 maxFuelText.gameObject.SetActive(true);

@@ -72,7 +72,7 @@ public class Minimap : MonoBehaviour
         corners = new Vector3[4];
         mask.GetWorldCorners(corners);
 
-        parkingClone = (GameObject)Instantiate(parking.gameObject);
+        parkingClone = Instantiate(parking.gameObject);
         parkingClone.transform.SetParent(parking.parent, false);
 
         // The original marker stays hidden and only holds the true map position; the clone is what

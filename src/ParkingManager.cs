@@ -37,13 +37,13 @@ public class ParkingManager : MonoBehaviour
         {
             if(trailer == Trailers.None)
             {
-                parkingScripts[i] = ((GameObject)Instantiate(
-                    Resources.Load<GameObject>("ParkingSpaces/Parking" + category + ((int)carUpgrade).ToString()))).GetComponent<ParkingScript>();
+                parkingScripts[i] = Instantiate(
+                    Resources.Load<GameObject>("ParkingSpaces/Parking" + category + ((int)carUpgrade).ToString())).GetComponent<ParkingScript>();
             }
             else
             {
-                parkingScripts[i] = ((GameObject)Instantiate(
-                    Resources.Load<GameObject>("ParkingSpaces/Parking" + category + ((int)carUpgrade).ToString() + "Trailer"))).GetComponent<ParkingScript>();
+                parkingScripts[i] = Instantiate(
+                    Resources.Load<GameObject>("ParkingSpaces/Parking" + category + ((int)carUpgrade).ToString() + "Trailer")).GetComponent<ParkingScript>();
             }
 
             parkingScripts[i].Positionate(parkings[i]);

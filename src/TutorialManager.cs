@@ -197,17 +197,17 @@ public class TutorialManager : MonoBehaviour
             interfaceAnimation.name = id.ToString();
             if (GameObject.Find("Canvas_BombCategory") == null)
             {
-                interfaceAnimation.transform.SetParent((GameObject.Find("PopupCanvas")).transform, false);
+                interfaceAnimation.transform.SetParent(GameObject.Find("PopupCanvas").transform, false);
             }
             else
             {
-                interfaceAnimation.transform.SetParent((GameObject.Find("Canvas_BombCategory")).transform, false);
+                interfaceAnimation.transform.SetParent(GameObject.Find("Canvas_BombCategory").transform, false);
             }
 
 
             // The copy is drawn over the original so it sits above the overlay. SetParent with
             // false keeps local values, so the world position is set afterwards.
-            GameObject highlightObj = Instantiate(originalObj) as GameObject;
+            GameObject highlightObj = Instantiate(originalObj);
             highlightObj.name = name;
             highlightObj.transform.SetParent(interfaceAnimation.transform, false);
             highlightObj.transform.position = originalObj.transform.position;
@@ -259,11 +259,11 @@ public class TutorialManager : MonoBehaviour
             // The TutorialBg prefab needs an Image component; it is read when showBg is false.
             interfaceAnimation = Instantiate(Resources.Load<GameObject>("Loading/TutorialBg"));
             interfaceAnimation.name = id.ToString();
-            interfaceAnimation.transform.SetParent((GameObject.Find("PopupCanvas")).transform, false);
+            interfaceAnimation.transform.SetParent(GameObject.Find("PopupCanvas").transform, false);
 
             
 
-            GameObject highlightObj = Instantiate(originalObj) as GameObject;
+            GameObject highlightObj = Instantiate(originalObj);
             highlightObj.name = name;
             highlightObj.transform.SetParent(interfaceAnimation.transform, false);
             highlightObj.transform.position = originalObj.transform.position;
