@@ -322,7 +322,7 @@ public class GameStatusTracker
     public CarUpgrades GetFirstLockedCar(CarCategories category)
     {
         int index = (int)(userSavedProperties.availableCarType[(int)category]);
-        if (index < 3)
+        if (index < (int)CarUpgrades.Upgrade3)
         {
             index = index + 1;
             return (CarUpgrades)index;

@@ -269,7 +269,7 @@ public class GarageInterface : GenericInterfaceController {
 					}
 		if (button.name == "SettingsButton") {
 			SoundLoader.AddFxSound(SoundNames.ButtonOk,false);
-			AssetsLoader.Load ("SelectControlsPopup".ToString (), this);
+			AssetsLoader.Load (PopupNames.SelectControlsPopup.ToString (), this);
 		}
 		if (button.name == "MapButton") {
 			SoundLoader.AddFxSound(SoundNames.ButtonOk,false);

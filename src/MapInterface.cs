@@ -276,9 +276,8 @@ public class MapInterface : GenericInterfaceController {
         if (level.requiredUpgrade == CarUpgrades.Upgrade3) {
             upgradeNr = "III";
         }
-        // Categories with index 4 and above always show " I", overriding the upgrade numeral set
-        // above.
-        if ((int)level.requiredCategory >= 4) {
+        // Categories from Ambulance on always show " I", overriding the upgrade numeral set above.
+        if ((int)level.requiredCategory >= (int)CarCategories.Ambulance) {
             upgradeNr = " I";
         }
 
@@ -393,7 +392,7 @@ public class MapInterface : GenericInterfaceController {
 
         if (button.name == "SettingsButton") {
             SoundLoader.AddFxSound(SoundNames.ButtonOk);
-            AssetsLoader.Load("SelectControlsPopup", this);
+            AssetsLoader.Load(PopupNames.SelectControlsPopup.ToString(), this);
         }
 
         if (button.name == "ClosePopupButton") {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shop products; the int value is a product's order in Purchaser (SpecialOfferPopup reads the
-/// prices of 5 and 10), so keep this order.
+/// Shop products; the int value is a product's order in Purchaser, so keep this order.
 /// </summary>
 public enum ShopProductNames
 {

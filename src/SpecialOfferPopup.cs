@@ -48,9 +48,9 @@ public class SpecialOfferPopup : GenericPopup {
 		product.valueReceivedCoins.text = prizeInCoins.ToString ("N0");
 		product.valueReceivedHardCurrency.text = prizeInHardCurrency.ToString ("N0");
 
-		// The reference price is the sum of products 5 and 10, as if they were bought separately.
-		int priceProduct1 = GameManager.Instance.Purchaser.GetItemPrice(5);
-		int priceProduct2 = GameManager.Instance.Purchaser.GetItemPrice(10);
+		// The reference price is the sum of the two mogul packs, as if they were bought separately.
+		int priceProduct1 = GameManager.Instance.Purchaser.GetItemPrice((int)ShopProductNames.UltimateMogulPack);
+		int priceProduct2 = GameManager.Instance.Purchaser.GetItemPrice((int)ShopProductNames.UltimateMogulPackHC);
 		int priceSpecial = GameManager.Instance.Purchaser.GetItemPrice((int)product.name);
 
 		// This is integer division: 15 against 40 gives 1500/40 = 37, shown as "63% OFF". A

@@ -164,13 +164,12 @@ public class WheelInput : IUserInput
         {
             initialPosition = position;
             isFirstTouch = false;
-            // 57.29578 converts radians to degrees. The first sample only sets the reference, so
-            // grabbing the wheel does not turn it.
-            oldAngle = Mathf.Atan2(centerOfWheel.y - initialPosition.y, centerOfWheel.x - initialPosition.x) * 57.29578f;
+            // The first sample only sets the reference, so grabbing the wheel does not turn it.
+            oldAngle = Mathf.Atan2(centerOfWheel.y - initialPosition.y, centerOfWheel.x - initialPosition.x) * Mathf.Rad2Deg;
         }
 
         actualTouch = position;
-        actualAngle = Mathf.Atan2(centerOfWheel.y - actualTouch.y, centerOfWheel.x - actualTouch.x) * 57.29578f;
+        actualAngle = Mathf.Atan2(centerOfWheel.y - actualTouch.y, centerOfWheel.x - actualTouch.x) * Mathf.Rad2Deg;
         // DeltaAngle wraps across ±180 degrees, so dragging past the seam adds a small step
         // instead of about 360.
         deltaAngle = Mathf.DeltaAngle(actualAngle, oldAngle);
