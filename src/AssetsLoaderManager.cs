@@ -329,8 +329,7 @@ public class AssetsLoaderManager : Singleton<AssetsLoaderManager> {
         // Run after the overlay is gone so assets of the destroyed interface and popups can be
         // freed.
         Resources.UnloadUnusedAssets();
-		Animator animator;
-		animator = currentInterface.GetComponent<Animator> ();
+		Animator animator = currentInterface.GetComponent<Animator> ();
         if (animator != null) {
             animator.SetTrigger ("Show");
 

@@ -154,8 +154,7 @@ public class CarController : MonoBehaviour
         {
             // Percent of top speed; for example, 40% of a maxSpeed of 20 gives an upshift
             // threshold of 8.
-            var gearVel = engine.engineSoundProperties.gearbox.changeGearPercentage[i] * engine.maxSpeed / 100;
-            changeGearVelocity.Add(gearVel);
+            changeGearVelocity.Add(engine.engineSoundProperties.gearbox.changeGearPercentage[i] * engine.maxSpeed / 100);
         }
 
         // Trailers receive no direction, horn, passenger or driver events; OnDestroy unsubscribes

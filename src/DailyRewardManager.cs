@@ -56,10 +56,8 @@ public class DailyRewardManager : MonoBehaviour {
     void UpdateValue()
     {   
         TimeSpan totalTimeAvailable = PersistentTimeManager.CheckTime(savedTime);
-        long reward = 0;
-
         // Integer division: 30 hours elapsed gives 1 full day, 50 hours gives 2.
-        reward = totalTimeAvailable.Ticks / timePerReward.Ticks;
+        long reward = totalTimeAvailable.Ticks / timePerReward.Ticks;
         
         if (reward > 0)
         {

@@ -33,9 +33,7 @@ public class DayButtonScript : MonoBehaviour {
 
 		bg.sprite = stateSprites [(int)_type];
 
-		string stringValue = "";
-
-		stringValue = _creditsNumber.ToString ();
+		string stringValue = _creditsNumber.ToString ();
 		creditsNumber.text = stringValue;
 		animationCreditsText.text = stringValue;
 

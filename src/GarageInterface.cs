@@ -444,9 +444,7 @@ public class GarageInterface : GenericInterfaceController {
 
 			if (gcp [currentCar].carProperty [i].propertyIcon != CarPropertyIcon.None) {
 				
-				Sprite temp = GetPropertyIcon (gcp [currentCar].carProperty [i].propertyIcon);
-
-				carDisplayInfo.propertyFields [i].propertyIcon.sprite = temp;
+				carDisplayInfo.propertyFields [i].propertyIcon.sprite = GetPropertyIcon (gcp [currentCar].carProperty [i].propertyIcon);
 				// Errors are swallowed here, so a missing icon object does not stop the remaining
 				// rows.
 				try{

@@ -192,14 +192,12 @@ public class TimeDeliveryManager : MonoBehaviour
     /// </summary>
     private DateTime LoadTime(string _time)
     {
-        long temp = Convert.ToInt64(_time);
-        return  DateTime.FromBinary(temp);
+        return DateTime.FromBinary(Convert.ToInt64(_time));
     }
 
     private TimeSpan CheckTime(DateTime oldTime)
     {
-        TimeSpan difference = DateTime.Now.Subtract(oldTime);
-        return difference;
+        return DateTime.Now.Subtract(oldTime);
     }	
     
     public TimeSpan GetTimeSpanToNextDelivery()
