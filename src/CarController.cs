@@ -111,10 +111,10 @@ public class CarController : MonoBehaviour
             shield = 0;
         }
 
-        GameObject a = InstantiateGraphics();
-        a.transform.SetParent(graphicsHolder);
+        GameObject carGraphics = InstantiateGraphics();
+        carGraphics.transform.SetParent(graphicsHolder);
 
-        Transform wheelHolder = a.transform.FindChild("Wheels");
+        Transform wheelHolder = carGraphics.transform.FindChild("Wheels");
         Debug.Log("WHEELS " + wheelHolder);
         // If the "Wheels" holder or any "Ax{i}/Left|Right" child is missing, FindChild returns
         // null and the dereference throws; wheel visuals are then switched off rather than failing
@@ -128,7 +128,7 @@ public class CarController : MonoBehaviour
             updateWheels = false;
         }
 
-        carGraphicProperties = a.GetComponent<CarGraphicProperties>();
+        carGraphicProperties = carGraphics.GetComponent<CarGraphicProperties>();
 
         if (!isTrailer) steeringWheel = carGraphicProperties.SteeringWheelGraphic;
 

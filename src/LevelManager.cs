@@ -24,7 +24,7 @@ public class LevelManager : MonoBehaviour
     public delegate void WrongWayParking();
 
     private GameStatusTracker gameStatus;
-    private AssetsLoaderManager assetsLoaded;
+    private AssetsLoaderManager assetsLoader;
     [Serializable]
     public class SpecialSoundProperties 
     {
@@ -160,11 +160,11 @@ public class LevelManager : MonoBehaviour
     {
         get
         {
-            if(assetsLoaded == null)
+            if(assetsLoader == null)
             {
-                assetsLoaded = GameManager.Instance.AssetsLoader;
+                assetsLoader = GameManager.Instance.AssetsLoader;
             }
-            return assetsLoaded;
+            return assetsLoader;
         }
     }
 

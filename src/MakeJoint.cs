@@ -21,18 +21,18 @@ public class MakeJoint : MonoBehaviour {
 	void ConnectJoint()
 	{
 
-		ConfigurableJoint springJoint = gameObject.AddComponent<ConfigurableJoint>();
+		ConfigurableJoint joint = gameObject.AddComponent<ConfigurableJoint>();
 
-		springJoint.axis = new Vector3 (0, 1, 0);		
-		springJoint.secondaryAxis = new Vector3 (1, 0, 0);
+		joint.axis = new Vector3 (0, 1, 0);		
+		joint.secondaryAxis = new Vector3 (1, 0, 0);
 
 
-		springJoint.xMotion = ConfigurableJointMotion.Locked;
-		springJoint.yMotion = ConfigurableJointMotion.Locked;
-		springJoint.zMotion = ConfigurableJointMotion.Locked;
+		joint.xMotion = ConfigurableJointMotion.Locked;
+		joint.yMotion = ConfigurableJointMotion.Locked;
+		joint.zMotion = ConfigurableJointMotion.Locked;
 
-		springJoint.angularZMotion = ConfigurableJointMotion.Locked;
+		joint.angularZMotion = ConfigurableJointMotion.Locked;
 
-		springJoint.connectedBody = connectedBody.GetComponent<Rigidbody>();
+		joint.connectedBody = connectedBody.GetComponent<Rigidbody>();
 	}
 }

@@ -29,7 +29,7 @@ public class MapInterface : GenericInterfaceController {
     float scaleFactorY;
     float canvasScaleFactor;
 
-    List<Conditions> allButtons = new List<Conditions>();
+    List<Conditions> mapLevels = new List<Conditions>();
     List<MapButton> mapButtons = new List<MapButton>();
 
     public InfoPopupProps availablePopup;
@@ -244,7 +244,7 @@ public class MapInterface : GenericInterfaceController {
                 GameManager.Instance.TutorialManagerRef.ActivateTutorial(TutorialManager.TutorialTypes.Level1_MapInterface);
             }
 
-            allButtons.Add(level);
+            mapLevels.Add(level);
             InstantiateLevelPrefab(pozOnCanvas, available, level);
             mapIndex++;
         } else {
@@ -471,7 +471,7 @@ public class MapInterface : GenericInterfaceController {
         selectedLevelIsAvailable = available;
         selectedLevelName = name;
 
-        Conditions level = allButtons.FirstOrDefault(conditions => conditions.levelName == name);
+        Conditions level = mapLevels.FirstOrDefault(conditions => conditions.levelName == name);
         GarageCarProperties[] garageCarProperties = GameStatus.GetCategoryProperties((int)level.requiredCategory);
 
         if (level != null) {
