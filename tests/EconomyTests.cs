@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 12-19: fuel, daily reward, special offer, shops, ads, tutorials, small popups, notifications.</summary>
+/// <summary>Fuel, daily reward, special offer, shops, ads, tutorials, small popups, notifications.</summary>
 public class EconomyTests : GameTest
 {
 	/// <summary>Starts on a save made by edit, with timers (PlayerPrefs keys) started the given hours ago.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10 and 11: the garage (browse, buy, delivery, deliver now) and the premium garage.</summary>
+/// <summary>The garage (browse, buy, delivery, deliver now) and the premium garage.</summary>
 public class GarageTests : GameTest
 {
 	/// <summary>Starts on a save at level 6 (both garage buttons shown) with the given money and credits.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 9 and the touch controls of job 4: the in-game popups and driving with arrows, tilt or wheel.</summary>
+/// <summary>The in-game popups, and driving with arrows, tilt or wheel.</summary>
 public class InGameMenuTests : GameTest
 {
 	static Transform Car { get { return LevelManager.Instance.GetCarController().transform; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 3-8: playing a level from the map to its end, driven with the keyboard.</summary>
+/// <summary>Playing a level from the map to its end, driven with the keyboard.</summary>
 public class LevelTests : GameTest
 {
 	/// <summary>Plays the level from the map, on a save that drives with the keyboard.</summary>
